@@ -1732,7 +1732,7 @@ namespace Artech.TemplateEngine {
 						string ViewParameter;
 						string VariableName = (VariableNode.Name == "variable" && ! Helper.Global.NodeName(VariableNode).StartsWith("&") ? "&":"") + Helper.Global.NodeName(VariableNode);
 						ViewParameter   = VariableName + ".Link = " + parameters.ParameterList.LinkParms( Instance.Model );
-						string IfNotCondition = Helper.Global.NodeName(VariableNode) + ".Link = \"\"";
+						string IfNotCondition = VariableName + ".Link = \"\"";
 						int LinksIndentation    = 2;
 						bool LinkCondition = false;
 						// Sets If Condition associated with the Attribute/Variable in the Order Grid Report
