@@ -1,28 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using System.Resources;
 using System.Xml;
-using System.Xml.Schema;
  
-using Artech.Architecture.Common;
-using Artech.Architecture.Common.Collections;
-using Artech.Architecture.Common.Descriptors;
 using Artech.Architecture.Common.Objects;
-using Artech.Architecture.Common.Services;
-using Artech.Common.Diagnostics;
-using Artech.Common.Helpers;
-using Artech.Common.Helpers.Structure;
-using Artech.Core;
 using Artech.Genexus.Common;
 using Artech.Genexus.Common.Objects;
-using Artech.Genexus.Common.Expression;
 using Artech.Genexus.Common.Parts;
-using Artech.Genexus.Common.Parts.SDT;
-using Artech.Common.Resources;
-using Artech.Genexus.Common.Types;
 using Artech.Helper;
-using PuntoExe.Patterns.PXWorkWith.Properties;
 using PuntoExe.Patterns.PXWorkWith;
  
 using Artech.Packages.Patterns.Objects;
