@@ -1,0 +1,205 @@
+// The rules and branches the jobs rest on, each through a render of a sample tab edited to reach it
+// (the helpers' own edges where no render shows them).
+using System;
+using System.Xml;
+using PuntoExe.Patterns.PXTools.Helper;
+using Xunit;
+using static Tests.Host;
+
+namespace Tests
+{
+	public class CommandCodeTests
+	{
+		[Fact]
+		public void ALoadCommandInTheLoadHookGivesWayToTheLoadBlock_CodeWithoutOneIsKept()
+		{
+			// A line holding only the command, in any case and spacing, is replaced where it stands,
+			// with its indent; LoadCount() on another line is no command.
+			string replaced = Block(Render(WorkPanel, t => AddCode(t, "Load", "&Before = LoadCount()\n\tload \n&After = 1")), "Event Grid1.Load", "EndEvent");
+			Assert.Contains("\t// Load Code.\r\n\t&Before = LoadCount()\r\n\r\n\r\n\t\t// Load command control to Active Page.\r\n\t\tDo 'Internal Grid Load'\r\n\t\tLoad\r\n\r\n\r\n\t&After = 1\r\n", replaced);
+			Assert.Equal(1, Count(replaced, "Do 'Internal Grid Load'"));
+
+			// Without the command the code stays as it is and the generated block follows it.
+			string kept = Block(Render(WorkPanel, t => AddCode(t, "Load", "&Before = LoadCount()\n&After = 1")), "Event Grid1.Load", "EndEvent");
+			Assert.Contains("\t// Load Code.\r\n\t&Before = LoadCount()\r\n\t&After = 1\r\n\r\n\t// Load command control to Active Page.\r\n\tDo 'Internal Grid Load'\r\n", kept);
+		}
+
+		[Fact]
+		public void ALoadCommandInASubroutineHookTakesTheLoadBlockOutOfTheLoadEvent()
+		{
+			string text = Render(WorkPanel, t => AddCode(t, "Subroutine", "Sub 'LoadRows'\n\tLoad\nEndSub"));
+			Assert.DoesNotContain("Internal Grid Load", Block(text, "Event Grid1.Load", "EndEvent"));
+			Assert.Contains("// Subroutines Code\r\nSub 'LoadRows'\r\n\r\n\r\n\t// Load command control to Active Page.\r\n\tDo 'Internal Grid Load'\r\n\tLoad\r\n\r\n\r\nEndSub\r\n", text);
+		}
+	}
+
+	public class LayoutTests
+	{
+		[Fact]
+		public void IndentPutsTabsBeforeEachLineAndLeavesEmptyLinesEmpty()
+		{
+			Has(Render(WorkPanel, t => { AddCode(t, "Start", "&A = 1\n\nIf &B\n\t&C = 2\nEndIf"); AddCode(t, "LoadForm", "&D = 3\n\n&E = 4"); }),
+				"\t// Start Code\r\n\t&A = 1\r\n\r\n\tIf &B\r\n\t\t&C = 2\r\n\tEndIf\r\n\r\n",
+				"\t\t// Load Form Code.\r\n\t\t&D = 3\r\n\r\n\t\t&E = 4\r\n");
+			Assert.Equal("a\nb", TextFunctions.Indent("a\nb", 0));
+			Assert.Equal("", TextFunctions.Indent("", 2));
+			Assert.Equal("\t  a\r\n\r\n\t  b", Global.Indent("a\n\r\nb", 1, 2));
+		}
+
+		[Fact]
+		public void EveryBlockOfTheSampleTabsCloses()
+		{
+			foreach (string tab in new[] { WebPanel, Prompt, TwoPane, WorkPanel })
+				Assert.True(Balanced(Render(tab)), tab);
+		}
+
+		// In a business component grid the restore block runs in Update mode: around the whole
+		// block, or (forceGridLoad) around the restored attributes and again around the row modes.
+		[Theory]
+		[InlineData("false", 1)]
+		[InlineData("true", 2)]
+		public void TheBusinessComponentRestoreBlockClosesEveryUpdateTest(string forceGridLoad, int updateTests)
+		{
+			string text = Render(BC, t => t.SetAttribute("forceGridLoad", forceGridLoad));
+			string load = Block(text, "Sub 'Internal Grid Load'", "EndSub");
+			Assert.Equal(updateTests, Count(load, "If &MainMode = TrnMode.Update\r\n"));
+			Assert.Equal(Count(load, "\tIf "), Count(load, "\tEndIf\r\n"));
+			Assert.True(Balanced(load));
+			Assert.True(Balanced(text));
+		}
+	}
+
+	public class ParameterTests
+	{
+		[Fact]
+		public void TheViewLinkListsTheViewParametersInTheGridsForm()
+		{
+			Action<XmlElement> modeInView = t => Add(t.ParentNode.SelectSingleNode("view/parameters"), "<parameter name=\"&amp;Mode\" instanced=\"true\"/>");
+			// Attributes as they are, or as their Grid variables in a business component grid;
+			// variables as they are; then the empty last argument.
+			Assert.Contains("\t\tCustomerName.Link = Link(ViewCustomer, CustomerId, &Mode, \"\")\r\n", Render(WebPanel, modeInView));
+			Assert.Contains("\t\t\t&CustomerNameGrid.Link = Link(ViewCustomer, &CustomerIdGrid, &Mode, \"\")\r\n", Render(BC, modeInView));
+			Assert.Contains("\t\tCustomerName.Link = Link(ViewCustomer, \"\")\r\n", Render(WebPanel, t => t.ParentNode.SelectSingleNode("view/parameters").RemoveAll()));
+		}
+
+		[Fact]
+		public void PromptLinksAndForEachAndCallsTakeTheParametersTheyNeed()
+		{
+			// The return link passes the attributes of the model only ("" when there are none); the
+			// For Each is restricted by the instanced attributes only.
+			string prompt = Render(Prompt, t => Add(t.SelectSingleNode("parameters"), "<parameter name=\"&amp;Picked\" instanced=\"true\"/><parameter name=\"Unknown\" instanced=\"false\"/>"));
+			Has(prompt,
+				"\t\t\tCustomerName.Link = Link(CustomerId, CustomerName, CountryId)\r\n",
+				"\t\tOrder CustomerName\r\n\t\tWhere CountryId = &CountryId\r\n\t\tWhere CustomerName like");
+			Assert.Contains("\t\tIf CustomerActive\r\n\t\t\tCustomerName.Link = \"\"\r\n\t\tElse\r\n", Render(Prompt, t => t.RemoveChild(t["parameters"])));
+
+			// An object called in a window of its own receives every parameter as a variable.
+			Assert.Contains("\tExcelCustomer.Call(&CountryId, &Mode, &CustomerName, &OrderSelected, &ExcelFilename, &ErrorMessage)\r\n",
+				Render(TwoPane, t => Add(t.SelectSingleNode("parameters"), "<parameter name=\"&amp;Mode\" instanced=\"false\"/>")));
+		}
+
+		[Fact]
+		public void PromptReturnLinkNamesAVariableColumnWithItsAmpersandInBothBranches()
+		{
+			Action<XmlElement> picked = t => Add(t.SelectSingleNode("attributes"), "<variable name=\"Picked\" description=\"Picked\" visible=\"true\" readOnly=\"true\" loadCode=\"\" tooltipText=\"\" dataType=\"Boolean\"/>", first: true);
+			string text = Render(Prompt, picked);
+			Assert.Contains("\t\tIf CustomerActive\r\n\t\t\t&Picked.Link = Link(CustomerId, CustomerName, CountryId)\r\n\t\tElse\r\n\t\t\t&Picked.Link = \"\"\r\n\t\tEndIf\r\n", text);
+			Assert.DoesNotContain("CustomerName.Link = Link(CustomerId", text);
+			// Without a condition to return the link is set alone.
+			string always = Render(Prompt, t => { picked(t); t.SetAttribute("conditionToReturn", ""); });
+			Assert.Contains("\r\n\t\t&Picked.Link = Link(CustomerId, CustomerName, CountryId)\r\n\t\t// Load Form Code.\r\n", always);
+		}
+	}
+
+	public class OrderTests
+	{
+		[Fact]
+		public void OrdersAreNumberedComboFirstThenAnAscendingAndDescendingPairPerColumn()
+		{
+			string text = Render(WebPanel);
+			string[] orders = { "Name", "Balance", "Id" };
+			for (int n = 1; n <= 3; n++)
+				Has(text, "&OrderedBy.AddItem(" + n + ",\"" + orders[n - 1] + "\")\r\n\t\t&OrderOptions += 1\r\n\t\tIf &OrderOptions = 1\r\n\t\t   &FirstOrder = " + n + "\r\n\t\tEndIf\r\n\t\tIf &OrderSelected = " + n + "\r\n");
+			string[] columns = { "CustomerName", "CustomerName", "CustomerBalance", "CustomerBalance" };
+			for (int i = 0; i < 4; i++)
+			{
+				bool descending = i % 2 == 1;
+				Has(text,
+					"\t   Case Grid1.SortField = \"" + columns[i] + "\" and Grid1.SortOrder = \"" + (descending ? "DESC" : "ASC") + "\"\r\n\t        &OrderSelected = " + (4 + i) + "\r\n",
+					"\t\tOrder " + (descending ? "(" + columns[i] + ")" : columns[i]) + " When &OrderSelected = " + (4 + i) + "\r\n");
+			}
+			// Refresh tells a column order (above the combo's 3) from a combo order.
+			Has(text,
+				"\tIf &OrderSelected > 3\r\n\t\t&OrderedBy = 0\r\n\tElse\r\n\t\t&OrderedBy = &OrderSelected\r\n\tEndIf\r\n",
+				"\t&OrderedBy.AddItem(0 ,\"(Select an order)\")\r\n",
+				"\tIf &OrderOptions <= 0\r\n\t\t&OrderedBy.Visible  = 0\r\n\t\tOrderedText.Visible = 0\r\n\t\t&OrderedBy          = 0\r\n\t\tIf &OrderSelected <= 3\r\n\t\t\t&OrderSelected = 0\r\n",
+				"\t\tIf &OrderSelected <= 3 and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n",
+				"\t\tOrder CustomerName When &OrderSelected = 1\r\n\t\tOrder (CustomerBalance), CustomerName When &OrderSelected = 2\r\n\t\tOrder CustomerId When &OrderSelected = 3\r\n",
+				"\t\tOrder (CustomerBalance) When &OrderSelected = 7\r\n\t\tOrder CustomerName\r\n");
+		}
+
+		[Fact]
+		public void WithoutSortableColumnsTheFirstOrderLeftIsForced_AndASingleOrderOffersNoChoice()
+		{
+			string text = Render(WebPanel, t => { foreach (XmlNode column in t.SelectNodes("orders/column")) t["orders"].RemoveChild(column); });
+			Assert.Contains("\tIf &OrderOptions <= 1\r\n\t\t&OrderedBy.Visible  = 0\r\n\t\tOrderedText.Visible = 0\r\n\t\t&OrderedBy          = &FirstOrder\r\n\t\t&OrderSelected      = &FirstOrder\r\n\tEndIf\r\n", text);
+			Assert.DoesNotContain("&OrderedBy.AddItem(0 ,", text);
+			Assert.DoesNotContain("OnSortChange", text);
+			Assert.DoesNotContain("&OrderedBy", Render(Prompt));
+		}
+	}
+
+	public class SettingsTests
+	{
+		[Fact]
+		public void NewLinesFirstComeBeforeTheTableRowsNumberedDownwards_AndOtherPositionsAddNone()
+		{
+			string text = Render(BC, null, Setting("Form", "GridNewLinesPosition", "First"));
+			Has(text,
+				"\t// Business Component Logic Base Table Simulation\r\n\tDo 'Add Rows Inserted'\r\n\t&RowMode = TrnMode.Update\r\n",
+				"\t\t&RowNewLotId  = &RowsLotInserted\r\n\t\t&RowNewLotOrd = 1\r\n\t\tFor &RowNewId = &RowsInserted To 1 Step -1\r\n",
+				"\t\t\tLoad\r\n\t\t\t&RowNewLotOrd += 1\r\n\t\tEndFor\r\n");
+			Assert.Equal(1, Count(text, "Do 'Add Rows Inserted'"));
+			Assert.DoesNotContain("Do 'Add Rows Inserted'", Render(BC, null, Setting("Form", "GridNewLinesPosition", "Middle")));
+		}
+
+		[Fact]
+		public void InsertAddsTheTransactionsLines_ElseTheSettings_ElseFive()
+		{
+			Action<XmlElement> defaultLines = t => ((XmlElement)t.ParentNode["transaction"]).SetAttribute("addLines", "<default>");
+			Assert.Contains("\t&RowsInserted    += 5\r\n", Render(BC, defaultLines));
+			Assert.Contains("\t&RowsInserted    += 7\r\n", Render(BC, defaultLines, Setting("Grid", "AddLines", " 7 ")));
+		}
+
+		[Fact]
+		public void GridSettingsTurnOffTheRecordsCountTheClearSearchAndTheSearchImage()
+		{
+			string text = Render(WebPanel, null, Setting("Grid", "ShowRecordsNotFoundMessage", "false", "ShowClearSearch", "False", "ShowRememberSearch", "no"));
+			Assert.DoesNotContain("&RecordsCount", text);
+			Assert.DoesNotContain("'ClearSearch'", text);
+			Assert.Contains("Event 'Search'\r\n\t// Reset Current Page to First.\r\n", text);
+		}
+	}
+
+	public class FallbackTests
+	{
+		// An empty caption is the harmless mistake the code checks for: the form takes the panel's
+		// description, or its name when it has none.
+		[Fact]
+		public void AnEmptyCaptionFallsBackToThePanelDescriptionThenToItsName()
+		{
+			Assert.Contains("\t// Form Caption initialization.\r\n\tForm.Caption = 'WWCustomer'\r\n", Render(WebPanel, t => t.RemoveAttribute("description")));
+			Assert.Contains("\tForm.Caption = 'Invoices of ' + &CustomerName\r\n", Render(WorkPanel));
+			Assert.DoesNotContain("Form.Caption", Render(Prompt));
+		}
+
+		// The values the code parses throw, as its comments say, when they are not what it reads.
+		[Fact]
+		public void ParsedValuesThatAreNotWhatTheCodeReadsThrow()
+		{
+			Assert.Throws<FormatException>(() => Render(BC, t => ((XmlElement)t.ParentNode["transaction"]).SetAttribute("addLines", "three")));
+			Assert.Throws<FormatException>(() => Render(TwoPane, t => t["modes"].SetAttribute("chartWidth", "wide")));
+			Assert.Throws<ArgumentException>(() => Render(WebPanel, t => t.SetAttribute("type", "Report")));
+		}
+	}
+}
