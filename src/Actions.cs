@@ -242,7 +242,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		public static string Join(List<string> lines) { return string.Join("\r\n", lines); }
 
 		public static List<string> Lines(string text) {
-			return new List<string>(text.Replace("\r\n", "\n").Split('\n'));
+			return new List<string>(Helper.Global.SplitLines(text));
 		}
 
 		public static List<string> Indent(List<string> lines, int tabs) {
@@ -263,11 +263,6 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// A string literal: double quotes unless the text holds one.
 		public static string Quote(string text) {
 			return text.Contains("\"") ? "'" + text + "'" : "\"" + text + "\"";
-		}
-
-		// "&Name" for a name given with or without its "&".
-		public static string Variable(string name) {
-			return name.StartsWith("&") ? name : "&" + name;
 		}
 
 		// If expression, the lines for true, Else, the lines for false, EndIf.
@@ -310,7 +305,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		}
 
 		// The column variable of an image action.
-		string Variable { get { return ActionCode.Variable(Name); } }
+		string Variable { get { return Helper.Variables.ObjectVar(Name); } }
 
 		internal string EnabledExpression() { return m_Action.EnabledExpression(); }
 		internal bool HasConfirm { get { return ControlType == ControlEnumType.Combo && m_Action.Attr("confirmMessage") != ""; } }
@@ -535,7 +530,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				m_Items.Add(new ActionNode(item, parameters));
 		}
 
-		string Variable { get { return ActionCode.Variable(m_Combo.Name); } }
+		string Variable { get { return Helper.Variables.ObjectVar(m_Combo.Name); } }
 
 		// Some item depends on a condition or a permission, so the items are rebuilt at each refresh.
 		internal bool HasConditionOnLoad {

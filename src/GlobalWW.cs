@@ -85,7 +85,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				string match = "&IsInDelete";
 				foreach ( string key in keys ) match += " and &" + key + "ReadOnly = &" + key + "Delete";
 				match += " and &RowNewId = &RowNewIdDelete";
-				line.AddRange(Block("If " + match, new List<string> { "&RowMode = TrnMode.Delete" }, "EndIf"));
+				line.AddRange(ActionCode.Block("If " + match, new List<string> { "&RowMode = TrnMode.Delete" }, "EndIf"));
 				// A deleted line that exists only on screen is not kept, nor, on confirm, an inserted
 				// line whose editable attributes are all empty.
 				string keep = "&RowMode <> TrnMode.Delete or &RowNewId.IsEmpty()";
@@ -94,25 +94,17 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 					if ( column.Name == "attribute" && Helper.Global.AttributeValue(column, "readOnly").ToLower() == "false" )
 						empty += " and &" + Helper.Global.NodeName(column) + "Grid.IsEmpty()";
 				if ( empty != "" ) keep = "(" + keep + ") and not (&DeleteEmptyRecords and &RowMode = TrnMode.Insert" + empty + ")";
-				item = Block("If " + keep, item, "EndIf");
+				item = ActionCode.Block("If " + keep, item, "EndIf");
 			}
-			if ( rowCondition != "" ) item = Block("If " + rowCondition, item, "EndIf");
+			if ( rowCondition != "" ) item = ActionCode.Block("If " + rowCondition, item, "EndIf");
 			if ( multiRowSelection && selectedValue == "" && (forceGridLoad || useMultiRowSDT) )
-				item = Block("If &Selected = Boolean.True", item, "EndIf");
+				item = ActionCode.Block("If &Selected = Boolean.True", item, "EndIf");
 			line.AddRange(item);
 
 			List<string> lines = new List<string>();
 			if ( panelName != "" ) lines.Add("// Lines of the " + panelName + " grid.");
-			lines.AddRange(Block("For Each Line In Grid1", line, "EndFor"));
+			lines.AddRange(ActionCode.Block("For Each Line In Grid1", line, "EndFor"));
 			return string.Join("\r\n", lines);
-		}
-
-		static List<string> Block(string open, List<string> body, string close) {
-			List<string> lines = new List<string>();
-			lines.Add(open);
-			foreach ( string text in body ) lines.Add(text == "" ? text : "\t" + text);
-			lines.Add(close);
-			return lines;
 		}
 
 		// Questions about the grid the events are written for.

@@ -28,11 +28,6 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			}
 			return string.Join("\r\n", parts);
 		}
-
-		// A variable name with its "&", whether or not the instance wrote one.
-		public static string Variable(string name) {
-			return (name.StartsWith("&") ? "" : "&") + name;
-		}
 	}
 
 	// One entry of the order combo, or one direction of a sortable column.
@@ -506,7 +501,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			// An empty state (the first visit) keeps the values that Start set.
 			lines.Add("\tIf not &FormState.GridState.IsEmpty()");
 			foreach ( XmlNode filterVariable in parameters.FilterVariables ) {
-				string variableName = CodeLines.Variable(Helper.Global.NodeName(filterVariable));
+				string variableName = Helper.Variables.ObjectVar(Helper.Global.NodeName(filterVariable));
 				lines.Add("\t\t" + variableName + ".FromString(&FormState.GridState.Filters.Get('" + variableName.Substring(1) + "'))");
 			}
 			foreach ( string value in values ) lines.Add("\t\t&" + value + " = &FormState.GridState." + value);
@@ -517,7 +512,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			lines.Add("Sub 'SaveGridState'");
 			lines.Add("\t&FormState = LoadFormState.Udp(&PgmName)");
 			foreach ( XmlNode filterVariable in parameters.FilterVariables ) {
-				string variableName = CodeLines.Variable(Helper.Global.NodeName(filterVariable));
+				string variableName = Helper.Variables.ObjectVar(Helper.Global.NodeName(filterVariable));
 				lines.Add("\t&FormState.GridState.Filters.Set('" + variableName.Substring(1) + "' ," + variableName + ".ToString())");
 			}
 			foreach ( string value in values ) lines.Add("\t&FormState.GridState." + value + " = &" + value);

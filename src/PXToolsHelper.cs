@@ -101,7 +101,13 @@ namespace PuntoExe.Patterns.PXTools.Helper
 		public static string Indent(string text, int tabs, int spaces)
 		{
 			if ( string.IsNullOrEmpty(text) ) return "";
-			string prefix = new string('\t', Math.Max(tabs, 0)) + new string(' ', Math.Max(spaces, 0));
+			return PrefixLines(text, new string('\t', Math.Max(tabs, 0)) + new string(' ', Math.Max(spaces, 0)));
+		}
+
+		// The prefix in front of each non-empty line, the lines joined with "\r\n"; no prefix
+		// leaves the text as it is.
+		internal static string PrefixLines(string text, string prefix)
+		{
 			if ( prefix == string.Empty ) return text;
 			string[] lines = SplitLines(text);
 			for ( int i = 0 ; i < lines.Length ; i++ ) {
@@ -279,7 +285,7 @@ namespace PuntoExe.Patterns.PXTools.Helper
 			for ( int i = 0 ; i < lines.Length ; i++ ) {
 				if ( IsCommand(lines[i], command) ) {
 					string lead = lines[i].Substring(0, lines[i].Length - lines[i].TrimStart().Length);
-					lines[i] = IndentWith(replacement ?? "", lead);
+					lines[i] = Global.PrefixLines(replacement ?? "", lead);
 				}
 			}
 			return string.Join("\r\n", lines);
@@ -288,16 +294,6 @@ namespace PuntoExe.Patterns.PXTools.Helper
 		private static bool IsCommand(string line, string command)
 		{
 			return string.Equals(line.Trim(), command.Trim(), StringComparison.OrdinalIgnoreCase);
-		}
-
-		private static string IndentWith(string text, string lead)
-		{
-			if ( lead == string.Empty ) return text;
-			string[] lines = Global.SplitLines(text);
-			for ( int i = 0 ; i < lines.Length ; i++ ) {
-				if ( lines[i] != string.Empty ) lines[i] = lead + lines[i];
-			}
-			return string.Join("\r\n", lines);
 		}
 	}
 
