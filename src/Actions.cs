@@ -50,7 +50,9 @@
 //     </combo>
 //
 //     <!-- A generic action with no control of its own, run by Event '<name>' (raised by a control
-//          of the form or by code): the attributes of a combo item. -->
+//          of the form or by code): object with its <parameters> and <code>, selectionRows with
+//          nonSelectedError, nonSelectedMessage, nonUnselectedError, nonUnselectedMessage and
+//          clearSelectionRows, selectedRow and backLink. -->
 //     <event name="Recalculate" (required) object="RecalcTotals" .../>
 //   </actions>
 //
@@ -59,14 +61,14 @@
 //        the settings' StandardAction of that name) that calls the level's transaction with
 //        TrnMode.<name> and the transaction key (nullvalue() of it for Insert), or with the mode's
 //        own parameters. Update, Delete and Display act on the selected line. The four two-pane
-//        elements are there when the two-pane dialog offers that action. -->
+//        elements, with no attributes, are there when the two-pane dialog offers that action. -->
 //   <modes chartWidth="&lt;default&gt;" chartHeight="&lt;default&gt;">
 //     <mode name="Insert|Update|Delete|Display" (required) enabled="true" condition="&amp;CanInsert"
 //           controlName="imgInsert" image="insert.gif" disabledImage="insert_off.gif"
 //           disabledBehavior="Disable|Hide" checkSecurity="true">
 //       <parameters><parameter name="TrnMode.Insert"/>...</parameters>
 //     </mode>
-//     <addSelected controlName="imgAddSelected"/>   <addAll/>   <removeSelected/>   <removeAll/>
+//     <addSelected/>   <addAll/>   <removeSelected/>   <removeAll/>
 //   </modes>
 // </tab>
 //
@@ -135,7 +137,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// The permission is checked only where the tab checks security at all.
 		public bool HasSecurity {
 			get {
-				return Flag("checkSecurity") && CalledObject != "" && m_Parameters != null && m_Parameters.SecurityContext.CheckSecurity;
+				return Flag("checkSecurity") && CalledObject != "" && m_Parameters.SecurityContext.CheckSecurity;
 			}
 		}
 
@@ -148,8 +150,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			if ( ! HasSecurity ) return "";
 			// The control's state is set with the action's condition, so only the permission is
 			// asked; an object that is not a transaction is asked for with no mode.
-			string mode = CalledMode != "" ? CalledMode : "\"\"";
-			return Helper.ActionSecurity.SecurityControl(null, false, CalledObject, mode, "", "", SecurityVariable);
+			return Helper.ActionSecurity.SecurityControl(null, false, CalledObject, CalledMode, "", "", SecurityVariable);
 		}
 
 		// The condition and the permission together; "" when the action is always enabled.
@@ -176,7 +177,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				lines.Add(CalledObject + ".Call(" + string.Join(", ", CallParameters()) + ")");
 			XmlNode code = m_Node.SelectSingleNode("code");
 			if ( code != null && code.InnerText.Trim() != "" )
-				lines.AddRange(ActionCode.Lines(code.InnerText.Trim()));
+				lines.AddRange(ActionCode.Lines(CodeLines.Normalize(code.InnerText)));
 			return lines;
 		}
 
@@ -185,7 +186,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 
 		// The body of the event that runs the action. The grid rows (or the whole grid state) are
 		// saved first so the action and the row checks see what is on screen; a multi-row action
-		// runs only when the check of its rows passes; a back link returns to the caller at the end.
+		// runs only when the check of its rows passes; a back link returns to the caller once it ran.
 		// Empty when there is nothing to run.
 		public List<string> Body(bool multiRowSelection, bool allowReturn, bool gridSelection, bool forceGridLoad, bool gridState) {
 			List<string> core = CallLines();
@@ -198,18 +199,18 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				core = ActionCode.Block("For Each Selected Line In Grid1", core, "EndFor");
 
 			bool multiRow = multiRowSelection && IsMultiRow;
+			if ( multiRow && Flag("clearSelectionRows") ) core.Add("Do 'ClearGridRows'");
+			if ( backLink ) core.Add("Return");
 			if ( multiRow ) {
-				if ( Flag("clearSelectionRows") ) core.Add("Do 'ClearGridRows'");
 				if ( Flag("nonUnselectedError") ) core = RowsCheck("Check Unselected Rows", Attr("nonUnselectedMessage"), core);
 				if ( Flag("nonSelectedError") ) core = RowsCheck("Check Selected Rows", Attr("nonSelectedMessage"), core);
 			}
-			if ( backLink ) core.Add("Return");
 
 			// An action that only goes back has nothing to save.
 			List<string> lines = new List<string>();
 			if ( calls ) {
 				if ( gridState ) lines.Add("Do 'SaveGridState'");
-				else if ( forceGridLoad || ( multiRow && m_Parameters != null && m_Parameters.UseMultiRowSDT ) ) lines.Add("Do 'SaveGridRows'");
+				else if ( forceGridLoad || ( multiRow && m_Parameters.UseMultiRowSDT ) ) lines.Add("Do 'SaveGridRows'");
 			}
 			lines.AddRange(core);
 			return lines;
@@ -219,8 +220,13 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		static List<string> RowsCheck(string subroutine, string message, List<string> core) {
 			List<string> lines = new List<string>();
 			lines.Add("Do '" + subroutine + "'");
-			if ( message != "" ) lines.AddRange(ActionCode.IfElse("&SelectedError", new List<string> { "msg(" + ActionCode.Quote(message) + ")" }, core));
-			else lines.AddRange(ActionCode.Block("If not &SelectedError", core, "EndIf"));
+			if ( message == "" ) {
+				lines.AddRange(ActionCode.Block("If not &SelectedError", core, "EndIf"));
+				return lines;
+			}
+			List<string> error = new List<string>();
+			error.Add("msg(" + ActionCode.Quote(message) + ")");
+			lines.AddRange(ActionCode.IfElse("&SelectedError", error, core));
 			return lines;
 		}
 
@@ -231,9 +237,11 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 
 		// Sets a control's property from an expression.
 		public static List<string> PropertyFromExpression(string control, string property, string expression) {
-			return ActionCode.IfElse(expression,
-				new List<string> { control + "." + property + " = Boolean.True" },
-				new List<string> { control + "." + property + " = Boolean.False" });
+			List<string> enabled = new List<string>();
+			enabled.Add(control + "." + property + " = Boolean.True");
+			List<string> disabled = new List<string>();
+			disabled.Add(control + "." + property + " = Boolean.False");
+			return ActionCode.IfElse(expression, enabled, disabled);
 		}
 	}
 
@@ -334,7 +342,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				string item = "&Actions.AddItem(" + ActionCode.Quote(Name) + ", " + ActionCode.Quote(Description) + ")";
 				string expression = m_Action.EnabledExpression();
 				if ( expression == "" ) return item;
-				return ActionCode.Join(ActionCode.Block("If " + expression, new List<string> { item }, "EndIf"));
+				List<string> body = new List<string>();
+				body.Add(item);
+				return ActionCode.Join(ActionCode.Block("If " + expression, body, "EndIf"));
 			}
 			if ( m_Action.Condition == "" ) return "";
 			return ActionCode.Join(ImageState(m_Action.EnabledExpression()));
@@ -448,8 +458,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		}
 	}
 
-	// An image action outside the grid, run by Event '<name>'; also a transaction mode or a two-pane
-	// action, or a standard action of the settings.
+	// An image action outside the grid, run by Event '<name>'; also a transaction mode, or a
+	// standard action of the settings.
 	public class ImageAction {
 		readonly ActionNode m_Action;
 		readonly string m_ControlName;
@@ -457,17 +467,15 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		public ImageAction(XmlNode node, DktGridParameters parameters) {
 			m_Action = new ActionNode(node, parameters);
 			m_ControlName = m_Action.Attr("controlName");
-			// A mode or two-pane action with no control of its own uses the standard action's.
-			if ( m_ControlName == "" && parameters != null && node.Name != "image" && node.Name != "fixedImage" ) {
-				string name = node.Name == "mode" ? m_Action.Name : node.Name;
-				ImageAction standard = StandardAction(name, parameters.Instance.Model);
+			// A mode with no control of its own uses the standard action's of its name.
+			if ( m_ControlName == "" && node.Name == "mode" ) {
+				ImageAction standard = StandardAction(m_Action.Name, parameters.Instance.Model);
 				if ( standard != null ) m_ControlName = standard.ControlName;
 			}
 		}
 
 		// A standard action of the settings: <StandardAction name=".." ControlName=".."/>.
 		ImageAction(XmlNode settingsNode) {
-			m_Action = new ActionNode(settingsNode, null);
 			m_ControlName = Helper.Global.AttributeValue(settingsNode, "ControlName");
 		}
 
@@ -483,7 +491,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		public static ImageAction StandardAction(string name, KBModel model) {
 			XmlDocument settings = PXWorkWithSettings.Get(model).ToXmlDocument();
 			foreach ( XmlNode node in settings.SelectNodes("/*/StandardActions/StandardAction") )
-				if ( string.Equals(Helper.Global.NodeName(node), name, System.StringComparison.OrdinalIgnoreCase) )
+				if ( Helper.Global.NodeName(node) == name )
 					return new ImageAction(node);
 			return null;
 		}
@@ -503,8 +511,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			string property = m_Action.ControlProperty;
 			string image = m_Action.Attr("image");
 			string disabledImage = m_Action.Attr("disabledImage");
-			List<string> enabled = new List<string> { m_ControlName + "." + property + " = Boolean.True" };
-			List<string> disabled = new List<string> { m_ControlName + "." + property + " = Boolean.False" };
+			List<string> enabled = new List<string>();
+			enabled.Add(m_ControlName + "." + property + " = Boolean.True");
+			List<string> disabled = new List<string>();
+			disabled.Add(m_ControlName + "." + property + " = Boolean.False");
 			if ( image != "" && disabledImage != "" ) {
 				enabled.Add(m_ControlName + ".FromImage(\"" + image + "\")");
 				disabled.Add(m_ControlName + ".FromImage(\"" + disabledImage + "\")");
@@ -578,8 +588,13 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				string description = Helper.Global.NodeDescription(item.Node);
 				string addItem = Variable + ".AddItem(" + ActionCode.Quote(item.Name) + ", " + ActionCode.Quote(description != "" ? description : item.Name) + ")";
 				string expression = item.EnabledExpression();
-				if ( expression == "" ) lines.Add(addItem);
-				else lines.AddRange(ActionCode.Block("If " + expression, new List<string> { addItem }, "EndIf"));
+				if ( expression == "" ) {
+					lines.Add(addItem);
+					continue;
+				}
+				List<string> body = new List<string>();
+				body.Add(addItem);
+				lines.AddRange(ActionCode.Block("If " + expression, body, "EndIf"));
 			}
 			lines.AddRange(ActionNode.PropertyFromExpression(Variable, "Enabled", Variable + ".Count > 1"));
 			return ActionCode.Join(lines);
@@ -655,7 +670,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				ImageAction action = new ImageAction(node, m_Parameters);
 				// The mode first, then the transaction's key: the line's for the modes that act on
 				// a line, none for Insert.
-				List<string> callParameters = new List<string> { "TrnMode." + mode };
+				List<string> callParameters = new List<string>();
+				callParameters.Add("TrnMode." + mode);
 				foreach ( Artech.Genexus.Common.Parts.TransactionAttribute key in m_Parameters.Transaction.Structure.Root.PrimaryKey )
 					callParameters.Add(mode == "Insert" ? "nullvalue(" + key.Name + ")" : key.Name);
 				action.Action.CallTransaction(m_Parameters.Transaction.Name, "TrnMode." + mode, callParameters, mode != "Insert");
@@ -664,14 +680,14 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			return m_ImageActions;
 		}
 
-		ImageAction TwoPaneAction(string element) {
-			XmlNode node = m_ModesNode == null ? null : m_ModesNode.SelectSingleNode(element);
-			return node == null ? null : new ImageAction(node, m_Parameters);
+		// The two-pane action's element; null when the dialog does not offer it.
+		XmlNode TwoPaneAction(string element) {
+			return m_ModesNode == null ? null : m_ModesNode.SelectSingleNode(element);
 		}
 
-		public ImageAction AddSelectedAction { get { return TwoPaneAction("addSelected"); } }
-		public ImageAction AddAllAction { get { return TwoPaneAction("addAll"); } }
-		public ImageAction RemoveSelectedAction { get { return TwoPaneAction("removeSelected"); } }
-		public ImageAction RemoveAllAction { get { return TwoPaneAction("removeAll"); } }
+		public XmlNode AddSelectedAction { get { return TwoPaneAction("addSelected"); } }
+		public XmlNode AddAllAction { get { return TwoPaneAction("addAll"); } }
+		public XmlNode RemoveSelectedAction { get { return TwoPaneAction("removeSelected"); } }
+		public XmlNode RemoveAllAction { get { return TwoPaneAction("removeAll"); } }
 	}
 }

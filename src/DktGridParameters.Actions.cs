@@ -1,7 +1,8 @@
-using System.Collections.Generic;
-using System.Xml;
-
 namespace PuntoExe.Patterns.PXWorkWith.Helpers {
+	using System.Collections.Generic;
+	using System.Xml;
+	using Helper = PuntoExe.Patterns.PXTools.Helper;
+
 	// The action half of the grid parameters: the actions of the grid tab (its <actions> and <modes>
 	// nodes, see Actions.cs), each list read once, and the flags the actions imply.
 	public partial class DktGridParameters {
@@ -108,8 +109,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// Some grid action is an item of the &Actions combo.
 		public bool HasTextGridActions {
 			get {
-				foreach ( GridAction action in Actions )
+				foreach ( GridAction action in Actions ) {
 					if ( action.ControlType == GridAction.ControlEnumType.Combo ) return true;
+				}
 				return false;
 			}
 		}
@@ -118,8 +120,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// rebuilt for each line.
 		public bool HasTextGridConditionActions {
 			get {
-				foreach ( GridAction action in Actions )
+				foreach ( GridAction action in Actions ) {
 					if ( action.ControlType == GridAction.ControlEnumType.Combo && action.EnabledExpression() != "" ) return true;
+				}
 				return false;
 			}
 		}
@@ -128,8 +131,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// multi-row flag (top buttons, images, generic events and the items of the combos).
 		bool HasMultiRowAction(string flag) {
 			foreach ( XmlNode node in MainNode.SelectNodes("actions/topButton | actions/image | actions/fixedImage | actions/event | actions/combo/item") ) {
-				if ( PXTools.Helper.Global.AttributeValue(node, "selectionRows").ToLower() != "true" ) continue;
-				if ( flag == "" || PXTools.Helper.Global.AttributeValue(node, flag).ToLower() == "true" ) return true;
+				if ( Helper.Global.AttributeValue(node, "selectionRows").ToLower() != "true" ) continue;
+				if ( flag == "" || Helper.Global.AttributeValue(node, flag).ToLower() == "true" ) return true;
 			}
 			return false;
 		}

@@ -163,8 +163,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			get { return Flag("hasGridSelection"); }
 		}
 
+		// The tab keeps its rows in the form state: asked for, or needed by a forced grid load or
+		// the two-pane dialog.
 		public bool NeedGridState {
-			get { return Flag("needGridState"); }
+			get { return Flag("needGridState") || ForceGridLoad || UseTwoPaneDialog; }
 		}
 
 		public bool BasedOnCollection {
@@ -203,9 +205,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 
 		// Flags computed from what the tab holds.
 
-		// The tab has a `paging` element.
+		// The tab has a `paging` element and a page size.
 		public bool NeedPaging {
-			get { return m_MainNode.SelectSingleNode("paging") != null; }
+			get { return m_MainNode.SelectSingleNode("paging") != null && PageSize != ""; }
 		}
 
 		// The paging has a page jump control.

@@ -30,7 +30,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// value. With multi-row selection the item keeps the line's check box in Selected, and when
 		// the rows are kept for the actions (forced grid load or the multi-row collection) only the
 		// checked lines are kept. rowCondition, when given, keeps only the lines that meet it;
-		// selectedValue, when given, is stored in Selected instead of the check box. A business
+		// selectedValue, when given, is stored in Selected instead, with or without multi-row
+		// selection. A business
 		// component grid also keeps each line's key (the <Key>ReadOnly fields), its mode and its
 		// insert ids and error, which the Load event reads back; the line being deleted becomes a
 		// Delete (or is dropped when it was only inserted on screen), and on confirm the inserted
@@ -50,7 +51,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			// The new item.
 			List<string> item = new List<string>();
 			item.Add("&GridRow = new()");
-			if ( multiRowSelection ) item.Add("&GridRow.Selected = " + (selectedValue != "" ? selectedValue : "&Selected"));
+			if ( multiRowSelection || selectedValue != "" ) item.Add("&GridRow.Selected = " + (selectedValue != "" ? selectedValue : "&Selected"));
 			foreach ( string key in keys )
 				item.Add("&GridRow." + key + "ReadOnly = &" + key + "ReadOnly");
 			foreach ( XmlNode column in columns ) {
@@ -85,7 +86,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				string match = "&IsInDelete";
 				foreach ( string key in keys ) match += " and &" + key + "ReadOnly = &" + key + "Delete";
 				match += " and &RowNewId = &RowNewIdDelete";
-				line.AddRange(ActionCode.Block("If " + match, new List<string> { "&RowMode = TrnMode.Delete" }, "EndIf"));
+				List<string> delete = new List<string>();
+				delete.Add("&RowMode = TrnMode.Delete");
+				line.AddRange(ActionCode.Block("If " + match, delete, "EndIf"));
 				// A deleted line that exists only on screen is not kept, nor, on confirm, an inserted
 				// line whose editable attributes are all empty.
 				string keep = "&RowMode <> TrnMode.Delete or &RowNewId.IsEmpty()";
@@ -109,11 +112,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 
 		// Questions about the grid the events are written for.
 		public static class GridEvents {
-			// The grid of the tab node (or the tab's <attributes> node itself) has a column for
-			// that attribute; names compare without case.
+			// The grid of the tab node has a column for that attribute; names compare without case.
 			public static bool AttributePresentInGrid(string name, XmlNode node) {
 				if ( node == null ) return false;
-				XmlNode attributesNode = node.Name == "attributes" ? node : node.SelectSingleNode("attributes");
+				XmlNode attributesNode = node.SelectSingleNode("attributes");
 				if ( attributesNode == null ) return false;
 				foreach ( XmlNode column in attributesNode.SelectNodes("attribute") )
 					if ( string.Equals(Helper.Global.NodeName(column), name, System.StringComparison.OrdinalIgnoreCase) )

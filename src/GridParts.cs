@@ -177,13 +177,16 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		// Each rule of the object's Rules part (rules end with ";", "//" lines are comments)
 		// becomes a Where clause, so a For Each reads the same records as the grid.
 		public string GetObjectRulesToWhereConditions() {
-			string source = PartSource(Artech.Genexus.Common.PartType.Rules);
+			// The comment lines go first, so a ";" in a comment ends no rule.
+			List<string> code = new List<string>();
+			foreach ( string line in PartSource(Artech.Genexus.Common.PartType.Rules).Replace("\r", "").Split('\n') ) {
+				if ( ! line.Trim().StartsWith("//") ) code.Add(line);
+			}
 			List<string> lines = new List<string>();
-			foreach ( string rule in source.Split(';') ) {
+			foreach ( string rule in string.Join("\n", code).Split(';') ) {
 				List<string> ruleLines = new List<string>();
-				foreach ( string line in rule.Replace("\r", "").Split('\n') ) {
-					string trimmed = line.Trim();
-					if ( trimmed != "" && ! trimmed.StartsWith("//") ) ruleLines.Add(trimmed);
+				foreach ( string line in rule.Split('\n') ) {
+					if ( line.Trim() != "" ) ruleLines.Add(line.Trim());
 				}
 				if ( ruleLines.Count > 0 ) lines.Add("Where " + string.Join(" ", ruleLines));
 			}
@@ -209,7 +212,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			List<CodeBlock> blocks = new List<CodeBlock>();
 			CodeBlock current = null;
 			foreach ( string line in PartSource(Artech.Genexus.Common.PartType.Events).Replace("\r\n", "\n").Split('\n') ) {
-				string trimmed = line.Trim();
+				// A trailing comment on the opening or closing line names nothing.
+				string trimmed = WithoutComment(line);
 				if ( current == null ) {
 					// Text between blocks (comments, blank lines) belongs to no block.
 					bool isEvent = StartsWithWord(trimmed, "Event");
@@ -228,6 +232,11 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 				}
 			}
 			return blocks;
+		}
+
+		static string WithoutComment(string line) {
+			int comment = line.IndexOf("//");
+			return ( comment < 0 ? line : line.Substring(0, comment) ).Trim();
 		}
 
 		static bool StartsWithWord(string line, string word) {
@@ -281,9 +290,8 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		}
 
 		// Script hooks hold JavaScript, one statement a line, written with double quotes (each
-		// line becomes a single-quoted string). false adds each line to &Scripts, which the page
-		// runs at the end of the HTML; true appends the lines to the htmScript text block as one
-		// inline script instead.
+		// line becomes a single-quoted string), each line added to &Scripts, which the page runs
+		// at the end of the HTML. Every caller passes false for inline.
 		public string Scripts(bool inline) {
 			List<string> scriptLines = new List<string>();
 			foreach ( XmlNode codeNode in CodeNodes("Script") ) {
@@ -296,11 +304,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			if ( scriptLines.Count == 0 ) return "";
 
 			List<string> lines = new List<string>();
-			if ( inline ) lines.Add("htmScript.Caption += '<script type=\"text/javascript\">' + NewLine()");
-			foreach ( string scriptLine in scriptLines ) {
-				lines.Add(inline ? "htmScript.Caption += '" + scriptLine + "' + NewLine()" : "&Scripts.Add('" + scriptLine + "')");
-			}
-			if ( inline ) lines.Add("htmScript.Caption += '</script>'");
+			foreach ( string scriptLine in scriptLines ) lines.Add("&Scripts.Add('" + scriptLine + "')");
 			return string.Join("\r\n", lines);
 		}
 
@@ -450,16 +454,15 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			return PictureNodes().Count > 0;
 		}
 
-		// One mask script per picture column. selectedGrid gives the scripts for the copies of
-		// the columns in Grid2 (the "Selected" variables of a two-pane dialog) instead of Grid1.
+		// One mask script per picture column of Grid1. Every caller passes false for
+		// selectedGrid.
 		public string Scripts(bool selectedGrid) {
-			string gridName = selectedGrid ? "Grid2" : "Grid1";
 			List<string> lines = new List<string>();
 			foreach ( XmlNode variableNode in PictureNodes() ) {
 				// The column id is the upper-cased variable name without "&" after "_", e.g.
-				// &Qty gives "_QTY" (and "_QTYSELECTED" in Grid2).
-				string columnName = "_" + Helper.Global.NodeName(variableNode).TrimStart('&').ToUpper() + (selectedGrid ? "SELECTED" : "");
-				lines.Add("&Scripts.Add('GridColumnPicture(\"' + " + gridName + ".InternalName + '\" ,\"" + columnName + "\" ,\"" + Helper.Global.AttributeValue(variableNode, "picture") + "\")')");
+				// &Qty gives "_QTY".
+				string columnName = "_" + Helper.Global.NodeName(variableNode).TrimStart('&').ToUpper();
+				lines.Add("&Scripts.Add('GridColumnPicture(\"' + Grid1.InternalName + '\" ,\"" + columnName + "\" ,\"" + Helper.Global.AttributeValue(variableNode, "picture") + "\")')");
 			}
 			return string.Join("\r\n", lines);
 		}

@@ -212,10 +212,10 @@ namespace PuntoExe.Patterns.PXTools.Helper
 		// window when nobody did. The values are the names of ParameterList.WindowType.
 		public static string WindowTypeBlock()
 		{
-			string variable = ObjectVar(nameof(ParameterList.WindowType));
+			string variable = ObjectVar("WindowType");
 			return string.Join("\r\n", new string[] {
 				"\t// Window type the panel runs in.",
-				"\t" + variable + " = " + ObjectVar("HTTPRequest") + ".GetValue('" + nameof(ParameterList.WindowType) + "')",
+				"\t" + variable + " = " + ObjectVar("HTTPRequest") + ".GetValue('WindowType')",
 				"\tIf " + variable + ".IsEmpty()",
 				"\t\t" + variable + " = '" + ParameterList.WindowType.mainWindow + "'",
 				"\tEndIf"
@@ -299,23 +299,12 @@ namespace PuntoExe.Patterns.PXTools.Helper
 
 	public static class ActionSecurity
 	{
-		// Asks whether the user may run the object in that mode, into &resultVariable; a
-		// condition, when given, must hold as well. A control given (a node or a name) then has
-		// its property ("Enabled" unless said) set to the result.
+		// Asks whether the user may run the object in that mode (no mode: "") into &resultVariable.
+		// Every caller passes no control, property or condition.
 		public static string SecurityControl(object control, bool isVariable, string objectName, string mode, string property, string condition, string resultVariable)
 		{
-			string result = Variables.ObjectVar(resultVariable);
-			string check = "IsAuthorized.Udp(\"" + objectName + "\", " + mode + ")";
-			if ( ! string.IsNullOrEmpty(condition) ) check = check + " and (" + condition + ")";
-			string code = result + " = " + check;
-
-			string controlName = control is XmlNode ? Global.NodeName((XmlNode)control) : ( control == null ? "" : control.ToString() );
-			if ( controlName != string.Empty ) {
-				if ( isVariable ) controlName = Variables.ObjectVar(controlName);
-				string controlProperty = string.IsNullOrEmpty(property) ? "Enabled" : property;
-				code = code + "\r\n" + controlName + "." + controlProperty + " = " + result;
-			}
-			return code;
+			if ( string.IsNullOrEmpty(mode) ) mode = "\"\"";
+			return Variables.ObjectVar(resultVariable) + " = IsAuthorized.Udp(\"" + objectName + "\", " + mode + ")";
 		}
 	}
 }

@@ -9,12 +9,14 @@ namespace PuntoExe.Patterns.PXWorkWith
 	// and its XML loaded once.
 	public class PXWorkWithInstance
 	{
+		PatternInstance m_PatternInstance;
+		KBModel m_Model;
 		XmlDocument m_Document;
 
 		PXWorkWithInstance(PatternInstance patternInstance)
 		{
-			PatternInstance = patternInstance;
-			Model = patternInstance.Model;
+			m_PatternInstance = patternInstance;
+			m_Model = patternInstance.Model;
 		}
 
 		public static PXWorkWithInstance Load(PatternInstance patternInstance)
@@ -22,8 +24,15 @@ namespace PuntoExe.Patterns.PXWorkWith
 			return new PXWorkWithInstance(patternInstance);
 		}
 
-		public PatternInstance PatternInstance { get; }
-		public KBModel Model { get; }
+		public PatternInstance PatternInstance
+		{
+			get { return m_PatternInstance; }
+		}
+
+		public KBModel Model
+		{
+			get { return m_Model; }
+		}
 
 		// The instance XML, read from the pattern part on first use.
 		public XmlDocument Document
@@ -31,7 +40,7 @@ namespace PuntoExe.Patterns.PXWorkWith
 			get
 			{
 				if (m_Document == null)
-					m_Document = PatternInstance.PatternPart.ToXmlDocument();
+					m_Document = m_PatternInstance.PatternPart.ToXmlDocument();
 				return m_Document;
 			}
 		}
@@ -48,7 +57,13 @@ namespace PuntoExe.Patterns.PXWorkWith
 	// An element of the instance that holds a grid.
 	public class UGridElement
 	{
-		public XmlNode Node { get; set; }
+		XmlNode m_Node;
+
+		public XmlNode Node
+		{
+			get { return m_Node; }
+			set { m_Node = value; }
+		}
 	}
 
 	// A section (tab) of a level; a UGridElement so GridEvents can read it back as one.
@@ -72,7 +87,13 @@ namespace PuntoExe.Patterns.PXWorkWith
 		// The model's settings, loaded the first time they are asked for ("Load if lost").
 		public static PXWorkWithSettings Get(KBModel model)
 		{
-			return s_ByModel.GetValue(model, m => new PXWorkWithSettings(LoadResource()));
+			PXWorkWithSettings settings;
+			if (!s_ByModel.TryGetValue(model, out settings))
+			{
+				settings = new PXWorkWithSettings(LoadResource());
+				s_ByModel.Add(model, settings);
+			}
+			return settings;
 		}
 
 		public XmlDocument ToXmlDocument()
@@ -83,7 +104,7 @@ namespace PuntoExe.Patterns.PXWorkWith
 		static XmlDocument LoadResource()
 		{
 			XmlDocument document = new XmlDocument();
-			using (var stream = typeof(PXWorkWithSettings).Assembly.GetManifestResourceStream("PXWorkWithSettings.xml"))
+			using (System.IO.Stream stream = typeof(PXWorkWithSettings).Assembly.GetManifestResourceStream("PXWorkWithSettings.xml"))
 				document.Load(stream);
 			return document;
 		}

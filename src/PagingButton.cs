@@ -58,7 +58,7 @@ namespace PuntoExe.Patterns.PXTools.Helper
 		// With the GeneXus style the grid pages itself, so it is moved along.
 		public string CurrentPageChange()
 		{
-			bool gridPages = m_ProgrammingStyle.Equals("GeneXus", StringComparison.OrdinalIgnoreCase);
+			bool gridPages = m_ProgrammingStyle == "GeneXus";
 			string type = Global.AttributeValue(m_Node, "type").Trim();
 			List<string> lines = new List<string>();
 			switch ( type.ToLower() ) {

@@ -37,8 +37,6 @@ namespace Artech.TemplateEngine {
 		[System.ComponentModel.Description("")]
 		public virtual int Indentation { get { return (int)(m_Properties["Indentation"] ?? 0); } set { m_Properties["Indentation"] = value; } }
 		[System.ComponentModel.Description("")]
-		public virtual Artech.Architecture.Common.Objects.KBModel KBModel { get { return (Artech.Architecture.Common.Objects.KBModel)m_Properties["KBModel"]; } set { m_Properties["KBModel"] = value; } }
-		[System.ComponentModel.Description("")]
 		public virtual bool ClickEvent { get { return (bool)(m_Properties["ClickEvent"] ?? false); } set { m_Properties["ClickEvent"] = value; } }
 		[System.ComponentModel.Description("")]
 		public virtual bool TrnAsBC { get { return (bool)(m_Properties["TrnAsBC"] ?? false); } set { m_Properties["TrnAsBC"] = value; } }
@@ -89,7 +87,6 @@ namespace Artech.TemplateEngine {
 			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("ViewLink", typeof(string), "", ""));
 			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("DescriptionAttribute", typeof(string), "", ""));
 			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("Indentation", typeof(int), "", ""));
-			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("KBModel", typeof(Artech.Architecture.Common.Objects.KBModel), "", ""));
 			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("ClickEvent", typeof(bool), "", ""));
 			tempPropertyTable.Properties.Add(new Artech.Helper.PropertySpec("TrnAsBC", typeof(bool), "", ""));
 			return tempPropertyTable;

@@ -22,7 +22,6 @@ namespace Artech.Architecture.Common.Objects
 		public Attribute GetAttribute(string name) { return Attributes.Find(a => Same(a.Name, name)); }
 		public Transaction GetTransaction(string name) { return Transactions.Find(t => Same(t.Name, name)); }
 		public KBObject GetObject(string name) { return Objects.Find(o => Same(o.Name, name)); }
-		public PatternInstance GetPatternInstance(string name) { return PatternInstances.Find(i => Same(i.Name, name)); }
 
 		internal static bool Same(string a, string b)
 		{

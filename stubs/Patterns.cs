@@ -34,13 +34,11 @@ namespace Artech.Packages.Patterns.Objects
 	// One node of an instance, known by its path, so it addresses the same node in any fresh copy.
 	public class PatternInstanceElement
 	{
+		// The host hands the instance in with the node; only the node's path is kept.
 		public PatternInstanceElement(PatternInstance instance, XmlNode node)
 		{
-			Instance = instance;
 			InternalPath = PathOf(node);
 		}
-
-		public PatternInstance Instance { get; }
 
 		// The node's absolute XPath with positions, e.g. /instance[1]/level[1]/tab[2].
 		public string InternalPath { get; }

@@ -25,10 +25,13 @@ namespace Tests
 		public const string WorkPanel = "/instance[1]/level[2]/tab[2]";
 
 		// edit changes the tab node (its level is its parent) before the instance is handed over;
-		// settings changes the model's settings document before the render reads it.
-		public static string Render(string xpath, Action<XmlElement> edit = null, Action<XmlDocument> settings = null)
+		// settings changes the model's settings document before the render reads it; kb changes
+		// the model's objects.
+		public static string Render(string xpath, Action<XmlElement> edit = null, Action<XmlDocument> settings = null, Action<KBModel> kb = null)
 		{
 			KBModel model = KBModel.Load(Path.Combine(AppContext.BaseDirectory, "kb.xml"));
+			if (kb != null)
+				kb(model);
 			PatternInstance instance = model.PatternInstances[0];
 			XmlDocument document = instance.PatternPart.ToXmlDocument();
 			XmlElement tab = (XmlElement)document.SelectSingleNode(xpath);

@@ -96,12 +96,31 @@ namespace Tests
 		[Fact]
 		public void Job04_OrdersByComboConditionAndColumn()
 		{
-			Has(Render(WebPanel),
+			string text = Render(WebPanel);
+			Has(text,
 				"\t// Initialize Order value.\r\n\t&OrderedBy     = 1\r\n\t&OrderSelected = 1\r\n",
 				"\tIf &IsManager\r\n\t\t&OrderedBy.AddItem(2,\"Balance\")\r\n",
-				"\t\tOrder (CustomerBalance), CustomerName When &OrderSelected = 2\r\n",
 				"// Automatic Refresh on Order Selection\r\nEvent &OrderedBy.Click\r\n\t// Save Filter Grid Variables and Grid Rows to backup Editable Grid Variables.\r\n\tDo 'SaveGridState'\r\nEndEvent\r\n",
-				"Event Grid1.OnSortChange\r\n\tDo Case\r\n\t   Case Grid1.SortField = \"CustomerName\" and Grid1.SortOrder = \"ASC\"\r\n\t        &OrderSelected = 4\r\n");
+				"Event Grid1.OnSortChange\r\n\tDo Case\r\n\t   Case Grid1.SortField = \"CustomerName\" and Grid1.SortOrder = \"ASC\"\r\n\t        &OrderSelected = 4\r\n",
+				// Refresh tells a column order (above the combo's 3) from a combo order.
+				"\tIf &OrderSelected > 3\r\n\t\t&OrderedBy = 0\r\n\tElse\r\n\t\t&OrderedBy = &OrderSelected\r\n\tEndIf\r\n",
+				"\t&OrderedBy.AddItem(0 ,\"(Select an order)\")\r\n",
+				"\tIf &OrderOptions <= 0\r\n\t\t&OrderedBy.Visible  = 0\r\n\t\tOrderedText.Visible = 0\r\n\t\t&OrderedBy          = 0\r\n\t\tIf &OrderSelected <= 3\r\n\t\t\t&OrderSelected = 0\r\n",
+				"\t\tIf &OrderSelected <= 3 and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n",
+				"\t\tOrder CustomerName When &OrderSelected = 1\r\n\t\tOrder (CustomerBalance), CustomerName When &OrderSelected = 2\r\n\t\tOrder CustomerId When &OrderSelected = 3\r\n",
+				"\t\tOrder (CustomerBalance) When &OrderSelected = 7\r\n\t\tOrder CustomerName\r\n");
+			// The combo's orders are numbered first, then an ascending and a descending pair per column.
+			string[] orders = { "Name", "Balance", "Id" };
+			for (int n = 1; n <= 3; n++)
+				Has(text, "&OrderedBy.AddItem(" + n + ",\"" + orders[n - 1] + "\")\r\n\t\t&OrderOptions += 1\r\n\t\tIf &OrderOptions = 1\r\n\t\t   &FirstOrder = " + n + "\r\n\t\tEndIf\r\n\t\tIf &OrderSelected = " + n + "\r\n");
+			string[] columns = { "CustomerName", "CustomerName", "CustomerBalance", "CustomerBalance" };
+			for (int i = 0; i < 4; i++)
+			{
+				bool descending = i % 2 == 1;
+				Has(text,
+					"\t   Case Grid1.SortField = \"" + columns[i] + "\" and Grid1.SortOrder = \"" + (descending ? "DESC" : "ASC") + "\"\r\n\t        &OrderSelected = " + (4 + i) + "\r\n",
+					"\t\tOrder " + (descending ? "(" + columns[i] + ")" : columns[i]) + " When &OrderSelected = " + (4 + i) + "\r\n");
+			}
 		}
 
 		[Fact]
@@ -174,7 +193,8 @@ namespace Tests
 				"\t\t\t\t&Selected = &GridRow.Selected\r\n\t\t\t\tIf &Selected = Boolean.True\r\n\t\t\t\t\t&GridLoad = Boolean.False\r\n\t\t\t\tElse\r\n",
 				"Event Grid2.Load\r\n\t&GridRowNumberSelected = 0\r\n\tFor &GridRow in &GridRows\r\n\t\tIf &GridRow.Selected = Boolean.True\r\n\t\t\t&GridRowNumberSelected += 1\r\n\t\t\t&CustomerIdSelected = &GridRow.CustomerId\r\n",
 				"\t\t\t&QuantitySelected = &GridRow.Quantity\r\n\t\t\t&RemarkSelected = &GridRow.Remark\r\n\t\t\tLoad\r\n",
-				"\tDo 'Check Selected Rows'\r\n\tIf &SelectedError\r\n\t\tmsg(\"Select at least one customer\")\r\n\tElse\r\n\t\tAssignCustomers.Call(&GridRows)\r\n\t\tDo 'ClearGridRows'\r\n\tEndIf\r\n",
+				// The back link returns only once the action ran.
+				"\tDo 'Check Selected Rows'\r\n\tIf &SelectedError\r\n\t\tmsg(\"Select at least one customer\")\r\n\tElse\r\n\t\tAssignCustomers.Call(&GridRows)\r\n\t\tDo 'ClearGridRows'\r\n\t\tReturn\r\n\tEndIf\r\nEndEvent\r\n",
 				"Event 'AddSelected'\r\n\tDo 'SaveGridState'\r\nEndEvent\r\n",
 				"Event 'AddAll'\r\n\t&FormState = LoadFormState(&PgmName)\r\n\tDo 'InitializeGrid'\r\n\t// Lines of the SelectCustomers grid.\r\n\tFor Each Line In Grid1\r\n\t\t&GridRow = new()\r\n\t\t&GridRow.Selected = True\r\n",
 				"Event 'RemoveSelected'\r\n\t&FormState = LoadFormState(&PgmName)\r\n\tDo 'InitializeGrid'\r\n\tFor Each Line In Grid2\r\n",

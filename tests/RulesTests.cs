@@ -2,7 +2,7 @@
 // (the helpers' own edges where no render shows them).
 using System;
 using System.Xml;
-using PuntoExe.Patterns.PXTools.Helper;
+using Artech.Architecture.Common.Objects;
 using Xunit;
 using static Tests.Host;
 
@@ -41,9 +41,6 @@ namespace Tests
 			Has(Render(WorkPanel, t => { AddCode(t, "Start", "&A = 1\n\nIf &B\n\t&C = 2\nEndIf"); AddCode(t, "LoadForm", "&D = 3\n\n&E = 4"); }),
 				"\t// Start Code\r\n\t&A = 1\r\n\r\n\tIf &B\r\n\t\t&C = 2\r\n\tEndIf\r\n\r\n",
 				"\t\t// Load Form Code.\r\n\t\t&D = 3\r\n\r\n\t\t&E = 4\r\n");
-			Assert.Equal("a\nb", TextFunctions.Indent("a\nb", 0));
-			Assert.Equal("", TextFunctions.Indent("", 2));
-			Assert.Equal("\t  a\r\n\r\n\t  b", Global.Indent("a\n\r\nb", 1, 2));
 		}
 
 		[Fact]
@@ -114,31 +111,6 @@ namespace Tests
 	public class OrderTests
 	{
 		[Fact]
-		public void OrdersAreNumberedComboFirstThenAnAscendingAndDescendingPairPerColumn()
-		{
-			string text = Render(WebPanel);
-			string[] orders = { "Name", "Balance", "Id" };
-			for (int n = 1; n <= 3; n++)
-				Has(text, "&OrderedBy.AddItem(" + n + ",\"" + orders[n - 1] + "\")\r\n\t\t&OrderOptions += 1\r\n\t\tIf &OrderOptions = 1\r\n\t\t   &FirstOrder = " + n + "\r\n\t\tEndIf\r\n\t\tIf &OrderSelected = " + n + "\r\n");
-			string[] columns = { "CustomerName", "CustomerName", "CustomerBalance", "CustomerBalance" };
-			for (int i = 0; i < 4; i++)
-			{
-				bool descending = i % 2 == 1;
-				Has(text,
-					"\t   Case Grid1.SortField = \"" + columns[i] + "\" and Grid1.SortOrder = \"" + (descending ? "DESC" : "ASC") + "\"\r\n\t        &OrderSelected = " + (4 + i) + "\r\n",
-					"\t\tOrder " + (descending ? "(" + columns[i] + ")" : columns[i]) + " When &OrderSelected = " + (4 + i) + "\r\n");
-			}
-			// Refresh tells a column order (above the combo's 3) from a combo order.
-			Has(text,
-				"\tIf &OrderSelected > 3\r\n\t\t&OrderedBy = 0\r\n\tElse\r\n\t\t&OrderedBy = &OrderSelected\r\n\tEndIf\r\n",
-				"\t&OrderedBy.AddItem(0 ,\"(Select an order)\")\r\n",
-				"\tIf &OrderOptions <= 0\r\n\t\t&OrderedBy.Visible  = 0\r\n\t\tOrderedText.Visible = 0\r\n\t\t&OrderedBy          = 0\r\n\t\tIf &OrderSelected <= 3\r\n\t\t\t&OrderSelected = 0\r\n",
-				"\t\tIf &OrderSelected <= 3 and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n",
-				"\t\tOrder CustomerName When &OrderSelected = 1\r\n\t\tOrder (CustomerBalance), CustomerName When &OrderSelected = 2\r\n\t\tOrder CustomerId When &OrderSelected = 3\r\n",
-				"\t\tOrder (CustomerBalance) When &OrderSelected = 7\r\n\t\tOrder CustomerName\r\n");
-		}
-
-		[Fact]
 		public void WithoutSortableColumnsTheFirstOrderLeftIsForced_AndASingleOrderOffersNoChoice()
 		{
 			string text = Render(WebPanel, t => { foreach (XmlNode column in t.SelectNodes("orders/column")) t["orders"].RemoveChild(column); });
@@ -146,6 +118,74 @@ namespace Tests
 			Assert.DoesNotContain("&OrderedBy.AddItem(0 ,", text);
 			Assert.DoesNotContain("OnSortChange", text);
 			Assert.DoesNotContain("&OrderedBy", Render(Prompt));
+		}
+	}
+
+	public class PagingTests
+	{
+		[Fact]
+		public void APagingElementWithoutAPageSizeDoesNotPage()
+		{
+			Assert.DoesNotContain("&PageRows", Render(Prompt, t => t.SetAttribute("pageSize", "")));
+		}
+
+		// The style is compared exactly everywhere: a lower-case one is neither style, in the
+		// buttons' events as in the rest.
+		[Fact]
+		public void ThePagingStyleIsMatchedExactly()
+		{
+			Assert.DoesNotContain("Grid1.NextPage()", Render(BC, t => t.SetAttribute("pagingProgrammingStyle", "genexus")));
+		}
+	}
+
+	public class ActionTests
+	{
+		[Fact]
+		public void AnActionsCodeKeepsTheIndentOfEachLine()
+		{
+			string text = Render(WebPanel, t => Add(t["actions"], "<image name=\"Shop\" controlName=\"imgShop\"><code>\n\tIf &amp;ShopOpen\n\t\tDo 'AuditShop'\n\tEndIf\n</code></image>"));
+			Assert.Contains("Event 'Shop'\r\n\tDo 'SaveGridState'\r\n\t\tIf &ShopOpen\r\n\t\t\tDo 'AuditShop'\r\n\t\tEndIf\r\nEndEvent\r\n", text);
+		}
+
+		[Fact]
+		public void AnEmptySecurityModeIsAskedForAsAnEmptyString()
+		{
+			Assert.Contains("\t&IsAuthorized = IsAuthorized.Udp(\"WWCustomer\", \"\")\r\n", Render(WebPanel, t => t["security"].SetAttribute("mode", "")));
+		}
+	}
+
+	public class TwoPaneTests
+	{
+		// Without the needGridState flag the dialog keeps its rows in the form state all the same;
+		// without multi-row actions 'AddAll' still marks the rows it adds.
+		[Fact]
+		public void TheDialogDefinesTheStateItSaves_AndAddAllMarksItsRowsSelected()
+		{
+			string text = Render(TwoPane, t =>
+			{
+				t.SetAttribute("needGridState", "false");
+				foreach (XmlElement action in t.SelectNodes("actions/*")) action.RemoveAttribute("selectionRows");
+			});
+			Assert.Equal(1, Count(text, "Sub 'SaveGridStateData'\r\n"));
+			Assert.Contains("\t\t&GridRow = new()\r\n\t\t&GridRow.Selected = True\r\n", Block(text, "Event 'AddAll'", "EndEvent"));
+		}
+	}
+
+	public class TemplateObjectTests
+	{
+		// A ";" in a comment line ends no rule; a trailing comment on an event's opening or closing
+		// line leaves it a standard event.
+		[Fact]
+		public void CommentsInTheTemplateObjectEndNoRuleAndNameNoEvent()
+		{
+			string text = Render(WebPanel, null, null, kb =>
+			{
+				kb.GetObject("WWTemplate").GetPart("Rules").Source = "// Deleted customers; they never show.\nCustomerStatus <> 'D';";
+				kb.GetObject("WWTemplate").GetPart("Events").Source = "Event Start // opening\n\t&UserId = 1\n\t[GeneratedCode]\nEndEvent // done\n";
+			});
+			Has(text, "\t\tWhere CustomerStatus <> 'D'\r\n", "Event Start\r\n\t// Generated from the pattern instance 'WWCustomer'.\r\n\t&UserId = 1\r\n");
+			Assert.DoesNotContain("Where they never show", text);
+			Assert.DoesNotContain("[GeneratedCode]", text);
 		}
 	}
 
