@@ -143,8 +143,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			get { return Flag("stopAfterLoadPagingRows"); }
 		}
 
+		// The grid keeps its rows: asked for, or needed by the two-pane dialog.
 		public bool ForceGridLoad {
-			get { return Flag("forceGridLoad"); }
+			get { return Flag("forceGridLoad") || UseTwoPaneDialog; }
 		}
 
 		public bool InitializeSelectedVariable {
@@ -236,9 +237,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			get { return OrderOptions.ColumnsOptions.Count > 0; }
 		}
 
-		// An attribute column refreshes the grid when it loses focus.
+		// An attribute column of a business-component grid refreshes the grid when it loses focus.
 		public bool RefreshOnLostFocus {
 			get {
+				if ( ! TrnAsBC ) return false;
 				foreach ( XmlNode attributeNode in m_MainNode.SelectNodes("attributes/attribute") ) {
 					if ( Helper.Global.AttributeValue(attributeNode, "refreshOnLostFocus").ToLower() == "true" ) return true;
 				}

@@ -702,7 +702,8 @@ namespace Artech.TemplateEngine {
 				RefreshCode != string.Empty ||
 				parameters.RefreshOnLostFocus ||
 				parameters.PictureVariables.HasPictureVariables() ||
-				( parameters.PagingProgrammingStyle == "PXTools" && parameters.ShowPagingStatus )
+				( parameters.PagingProgrammingStyle == "PXTools" && parameters.ShowPagingStatus ) ||
+				Helpers.GlobalWW.HasFilterTabs( parameters.MainNode )
 			) {
 				base.Write(writer, "\r\n\t");
 				base.Write(writer, "// Define Scripts to run at the end of the HTML.\r\n\tPLoadScripts.call(&Scripts )\r\n");
@@ -944,7 +945,7 @@ namespace Artech.TemplateEngine {
 					base.Write(writer, "&OrderSelected = 0\r\n\t\tEndIf\r\n\tElse\r\n\t\tIf &OrderSelected <= ");
 					base.Write(writer, parameters.OrderOptions.ComboOptions.Count);
 					base.Write(writer, " ");
-					base.Write(writer, "and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n\t\tEndIf\r\n");
+					base.Write(writer, "and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n\t\t\t&OrderSelected = &FirstOrder\r\n\t\tEndIf\r\n");
 				}
 				base.Write(writer, "\t");
 				base.Write(writer, "EndIf\r\n");
@@ -1091,7 +1092,7 @@ namespace Artech.TemplateEngine {
 					base.Write(writer, "imgInsert.Visible      = Boolean.True\r\n");
 				}
 				base.Write(writer, "\t\t");
-				base.Write(writer, "btnConfirmEdit.Visible = Boolean.True\r\n\t\tbtnConfirmEdit.SetFocus()\r\n\t\tbtnCancelEdit.Visible  = Boolean.True\r\n\t\timgEdit.Visible        = Boolean.False\r\n\t\t&RowAlert.Visible      = Boolean.True\r\n");
+				base.Write(writer, "btnConfirmEdit.Visible = Boolean.True\r\n\t\tbtnConfirmEdit.SetFocus()\r\n\t\tbtnCancelEdit.Visible  = Boolean.True\r\n\t\timgEdit.Visible        = Boolean.False\r\n\t\t&Delete.Visible        = Boolean.True\r\n\t\t&RowAlert.Visible      = Boolean.True\r\n");
 				if ( parameters.GenerateSearch ) {
 					base.Write(writer, "\t\t");
 					base.Write(writer, Helpers.ImageAction.StandardAction("Search" , Instance.Model ).ControlName);
@@ -1212,10 +1213,10 @@ namespace Artech.TemplateEngine {
 					base.Write(writer, PuntoExe.Patterns.PXTools.Helper.TextFunctions.Indent(parameters.ForEachOrderAndConditions(), 3));
 					base.Write(writer, "\r\n");
 				}
-				// When the user's Load or Subroutine code holds its own Load command, the
-				// generated block has already been injected at that point by CommandCode.Parse. It
-				// must not be written a second time.
-				if ( RemoverCodeExists ) {
+				// When the user's Load code holds its own Load command, the generated block has
+				// already been injected at that point by CommandCode.Parse. It must not be written
+				// a second time.
+				if ( LoadCodeExists ) {
 					base.Write(writer, PuntoExe.Patterns.PXTools.Helper.TextFunctions.Indent("// Load Code.", indentation));
 					base.Write(writer, "\r\n");
 					base.Write(writer, PuntoExe.Patterns.PXTools.Helper.TextFunctions.Indent(GridLoad, indentation));
@@ -1364,7 +1365,7 @@ namespace Artech.TemplateEngine {
 					GridHTMLCode = GridHTMLCode + "EndIf\r\n";
 				} else GridHTMLCode = GridHTMLCode + "Load\r\n";
 			} else {
-				if ( RemoverCodeExists ) GridHTMLCode = GridHTMLCode + "Load\r\n";
+				if ( RemoverCodeExists || parameters.TrnAsBC ) GridHTMLCode = GridHTMLCode + "Load\r\n";
 			}
 
 			// The Load command inside the user's Load code is replaced with the tooltip,
@@ -1786,6 +1787,7 @@ namespace Artech.TemplateEngine {
 				base.Write(writer, "// Load Form Code.\r\n");
 				base.Write(writer, PuntoExe.Patterns.PXTools.Helper.TextFunctions.Indent(
 											Helper.Global.AttributeValue( parameters.MainNode , "loadFormCode") +
+											( Helper.Global.AttributeValue( parameters.MainNode , "loadFormCode" ) != string.Empty && parameters.CodesData.HasCodeData("LoadForm") ? "\r\n" : "" ) +
 											parameters.CodesData.GetCodeData("LoadForm"),
 											2
 										));
@@ -2463,6 +2465,11 @@ namespace Artech.TemplateEngine {
 					base.Write(writer, "// Change Rows Event.\r\nEvent ");
 					base.Write(writer, parameters.PagingPageRows.Name);
 					base.Write(writer, ".Click\r\n\t&CurrentPage = 1\r\n");
+					if ( parameters.PagingProgrammingStyle == "GeneXus" ) {
+						base.Write(writer, "\t");
+						base.Write(writer, parameters.GridName);
+						base.Write(writer, ".FirstPage()\r\n");
+					}
 					if ( parameters.NeedGridState && parameters.NeedPaging) {
 						base.Write(writer, PuntoExe.Patterns.PXTools.Helper.TextFunctions.Indent("Do 'SaveGridState'", 1));
 						base.Write(writer, "\r\n");
@@ -2578,7 +2585,7 @@ namespace Artech.TemplateEngine {
 			// Control Order Grid Event
 			if ( parameters.NeedsOrderChoice ) {
 				base.Write(writer, "\r\n");
-				base.Write(writer, "// Automatic Refresh on Order Selection\r\nEvent &OrderedBy.Click\r\n");
+				base.Write(writer, "// Automatic Refresh on Order Selection\r\nEvent &OrderedBy.Click\r\n\t&OrderSelected = &OrderedBy\r\n");
 				if ( parameters.NeedGridState ) {
 					base.Write(writer, "\t");
 					base.Write(writer, "// Save Filter Grid Variables and Grid Rows to backup Editable Grid Variables.\r\n\tDo 'SaveGridState'\r\n");
@@ -2811,16 +2818,16 @@ namespace Artech.TemplateEngine {
 				// Set Chart Size
 				System.Xml.XmlNode LayoutNode = parameters.MainNode.SelectSingleNode("modes");
 				string ChartWidth             = Helpers.GlobalWorkWithConfig.Config.Template("ChartWidth");
-				if ( Helper.Global.AttributeValue( LayoutNode , "chartWidth" ) != "<default>" ) {
+				if ( LayoutNode != null && Helper.Global.AttributeValue( LayoutNode , "chartWidth" ) != "<default>" ) {
 					// A configured size must fit a short, or short.Parse throws, and 20 is added
-					// to it. For example, chartWidth 400 opens a 420 wide window. "<default>"
-					// keeps the template value unchanged.
+					// to it. For example, chartWidth 400 opens a 420 wide window. "<default>",
+					// or a tab without modes, keeps the template value unchanged.
 					int ChartWidthn  = short.Parse(Helper.Global.AttributeValue( LayoutNode , "chartWidth" ));
 					ChartWidthn = ChartWidthn + 20;
 					ChartWidth  = ChartWidthn.ToString();
 				}
 				string ChartHeight            = Helpers.GlobalWorkWithConfig.Config.Template("ChartHeight");
-				if ( Helper.Global.AttributeValue( LayoutNode , "chartHeight" ) != "<default>" ) {
+				if ( LayoutNode != null && Helper.Global.AttributeValue( LayoutNode , "chartHeight" ) != "<default>" ) {
 					int ChartHeightn  = short.Parse(Helper.Global.AttributeValue( LayoutNode , "chartHeight" ));
 					ChartHeightn = ChartHeightn + 20;
 					ChartHeight  = ChartHeightn.ToString();

@@ -174,13 +174,14 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			return string.Join("\r\n\r\n", subs);
 		}
 
-		// Each rule of the object's Rules part (rules end with ";", "//" lines are comments)
+		// Each rule of the object's Rules part (rules end with ";", "//" starts a comment)
 		// becomes a Where clause, so a For Each reads the same records as the grid.
 		public string GetObjectRulesToWhereConditions() {
-			// The comment lines go first, so a ";" in a comment ends no rule.
+			// The comments go first, so a ";" in a comment ends no rule.
 			List<string> code = new List<string>();
 			foreach ( string line in PartSource(Artech.Genexus.Common.PartType.Rules).Replace("\r", "").Split('\n') ) {
-				if ( ! line.Trim().StartsWith("//") ) code.Add(line);
+				int comment = line.IndexOf("//");
+				code.Add(comment < 0 ? line : line.Substring(0, comment));
 			}
 			List<string> lines = new List<string>();
 			foreach ( string rule in string.Join("\n", code).Split(';') ) {

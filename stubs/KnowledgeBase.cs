@@ -32,8 +32,10 @@ namespace Artech.Architecture.Common.Objects
 		// root level attributes (key="true" marks the primary key), each declared under <attributes>.
 		public static KBModel Load(string path)
 		{
+			// The host hands instances without comments, so the file's comments are left out.
 			XmlDocument document = new XmlDocument();
-			document.Load(path);
+			using (XmlReader reader = XmlReader.Create(path, new XmlReaderSettings { IgnoreComments = true }))
+				document.Load(reader);
 			KBModel model = new KBModel();
 			foreach (XmlElement node in document.SelectNodes("/kb/attributes/attribute"))
 			{

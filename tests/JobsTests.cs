@@ -1,6 +1,7 @@
 // One test for each job of the grid tab events templates, through TabGridEvents as the host calls
 // it on the sample knowledge base: the lines each job's input must produce.
 using System.Linq;
+using System.Xml;
 using Artech.Architecture.Common.Objects;
 using Artech.Packages.Patterns.Objects;
 using Artech.TemplateEngine;
@@ -66,6 +67,7 @@ namespace Tests
 				"Sub 'LogAccess'\r\n\tLogAccess.Call(&Pgmname ,&UserId)\r\nEndSub\r\n]]>",
 				// The template object's rules become Where clauses.
 				"\t\tWhere CustomerStatus <> 'D'\r\n\t\tWhere CustomerBalance >= 0\r\n");
+			Assert.Contains("\t\t// Load Form Code.\r\n\t\t&Rank = 1\r\n\t\t&Discount.Enabled = CustomerActive\r\n", Render(WebPanel, t => t.SetAttribute("loadFormCode", "&Rank = 1")));
 		}
 
 		[Fact]
@@ -88,7 +90,8 @@ namespace Tests
 				"\tIf &CurrentPage < Grid1.PageCount\r\n        btnNext.Enabled = Boolean.True\r\n",
 				"Event btnNext.Click\r\n\tIf &MainMode = TrnMode.Display\r\n\t\tIf &CurrentPage < &GridPages\r\n\t\t\t&CurrentPage += 1\r\n\t\t\tGrid1.NextPage()\r\n\t\tEndIf\r\n\tEndIf\r\nEndEvent\r\n",
 				"Event btnReload.Click\r\n\tIf &MainMode = TrnMode.Display\r\n\t\t&CurrentPage = 1\r\n\t\tGrid1.FirstPage()\r\n",
-				"\t&CurrentPage = &GridPageJump\r\n\tGrid1.GotoPage(&CurrentPage)\r\nEndEvent\r\n");
+				"\t&CurrentPage = &GridPageJump\r\n\tGrid1.GotoPage(&CurrentPage)\r\nEndEvent\r\n",
+				"Event btnPageRows.Click\r\n\t&CurrentPage = 1\r\n\tGrid1.FirstPage()\r\nEndEvent\r\n");
 			// A button enabled on no condition is left out of the dynamic paging.
 			Assert.DoesNotContain("btnReload.Enabled", gridPaged);
 		}
@@ -100,13 +103,13 @@ namespace Tests
 			Has(text,
 				"\t// Initialize Order value.\r\n\t&OrderedBy     = 1\r\n\t&OrderSelected = 1\r\n",
 				"\tIf &IsManager\r\n\t\t&OrderedBy.AddItem(2,\"Balance\")\r\n",
-				"// Automatic Refresh on Order Selection\r\nEvent &OrderedBy.Click\r\n\t// Save Filter Grid Variables and Grid Rows to backup Editable Grid Variables.\r\n\tDo 'SaveGridState'\r\nEndEvent\r\n",
+				"// Automatic Refresh on Order Selection\r\nEvent &OrderedBy.Click\r\n\t&OrderSelected = &OrderedBy\r\n\t// Save Filter Grid Variables and Grid Rows to backup Editable Grid Variables.\r\n\tDo 'SaveGridState'\r\nEndEvent\r\n",
 				"Event Grid1.OnSortChange\r\n\tDo Case\r\n\t   Case Grid1.SortField = \"CustomerName\" and Grid1.SortOrder = \"ASC\"\r\n\t        &OrderSelected = 4\r\n",
 				// Refresh tells a column order (above the combo's 3) from a combo order.
 				"\tIf &OrderSelected > 3\r\n\t\t&OrderedBy = 0\r\n\tElse\r\n\t\t&OrderedBy = &OrderSelected\r\n\tEndIf\r\n",
 				"\t&OrderedBy.AddItem(0 ,\"(Select an order)\")\r\n",
 				"\tIf &OrderOptions <= 0\r\n\t\t&OrderedBy.Visible  = 0\r\n\t\tOrderedText.Visible = 0\r\n\t\t&OrderedBy          = 0\r\n\t\tIf &OrderSelected <= 3\r\n\t\t\t&OrderSelected = 0\r\n",
-				"\t\tIf &OrderSelected <= 3 and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n",
+				"\t\tIf &OrderSelected <= 3 and not &OrderSelectedIncluded\r\n\t\t\t&OrderedBy = &FirstOrder\r\n\t\t\t&OrderSelected = &FirstOrder\r\n",
 				"\t\tOrder CustomerName When &OrderSelected = 1\r\n\t\tOrder (CustomerBalance), CustomerName When &OrderSelected = 2\r\n\t\tOrder CustomerId When &OrderSelected = 3\r\n",
 				"\t\tOrder (CustomerBalance) When &OrderSelected = 7\r\n\t\tOrder CustomerName\r\n");
 			// The combo's orders are numbered first, then an ascending and a descending pair per column.
@@ -135,6 +138,8 @@ namespace Tests
 				"\t\tWhere CustomerName like &CustomerName when not &CustomerName.IsEmpty()\r\n\t\tWhere CustomerStatus = &CustomerStatus when not &CustomerStatus.IsEmpty()\r\n",
 				"\t\t&RecordsCount += 1\r\n\tEndFor\r\n\tIf &RecordsCount = 0\r\n\t\tMsg(\"No records found\")\r\n\tEndIf\r\n",
 				"\t\t&CustomerStatus.FromString(&FormState.GridState.Filters.Get('CustomerStatus'))\r\n");
+			Assert.Contains("\tPLoadScripts.call(&Scripts )\r\n\t&Scripts.Add('TabDivFix()')\r\n\tPSetScripts.call(&Scripts )\r\n",
+				Render(WorkPanel, t => Add(t, "<filter><tabs><tab description=\"Open\"/><tab description=\"Paid\"/></tabs></filter>")));
 		}
 
 		[Fact]
@@ -171,7 +176,8 @@ namespace Tests
 				"Event 'CancelEdit'\r\n\t&MainMode = TrnMode.Display\r\nEndEvent\r\n",
 				"Event 'ConfirmEdit'\r\n\t&DeleteEmptyRecords = True\r\n\tDo 'SaveGridRows'\r\n\tCPromptCustomer.Call(&GridRows ,&SaveOk)\r\n",
 				// The settings place new lines Last: after the table's rows, numbered upwards.
-				"\t\t&RowNewLotOrd = &GridRowNumber\r\n\r\n\t\t// Load command control to Active Page.\r\n\t\tDo 'Internal Grid Load'\r\n\r\n\tEndFor\r\n\tDo 'Add Rows Inserted'\r\n",
+				"\t\t&RowNewLotOrd = &GridRowNumber\r\n\r\n\t\t// Load command control to Active Page.\r\n\t\tDo 'Internal Grid Load'\r\n\t\tLoad\r\n\r\n\tEndFor\r\n\tDo 'Add Rows Inserted'\r\n",
+				"\t\timgEdit.Visible        = Boolean.False\r\n\t\t&Delete.Visible        = Boolean.True\r\n",
 				"Sub 'Add Rows Inserted'\r\n\tIf &MainMode = TrnMode.Update\r\n\t\t&RowMode      = TrnMode.Insert\r\n\t\t&RowNewLotOrd = 1\r\n\t\tFor &RowNewId = 1 To &RowsInserted \r\n\t\t\t&CustomerIdReadOnly.SetEmpty()\r\n",
 				"\t\t\t&CustomerActiveGrid = False\r\n",
 				"\t\t\t&Checked = False\r\n\t\t\t&RowNewLotId = &RowsLotInserted\r\n\t\t\tDo 'Internal Grid Load'\r\n\t\t\tLoad\r\n\t\t\tIf &RowNewLotId = &RowsLotInserted\r\n",
@@ -179,6 +185,8 @@ namespace Tests
 				"\t\t\t\tCase &RowMode = TrnMode.Delete\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'DeletedGridAttribute'\r\n",
 				"\t\t\t\tCase &RowMode = TrnMode.Update\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'GridAttribute'\r\n\t\t\t\t\t&CustomerNameGrid.Enabled = &lUpdate\r\n",
 				"\t\t\t\tCase &RowMode = TrnMode.Insert\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'GridAttribute'\r\n\t\t\t\t\t&CustomerNameGrid.Enabled = Boolean.True\r\n");
+			// A column refreshes on losing focus only in a business-component grid.
+			Assert.DoesNotContain("TrnAsBCRefresh", Render(WebPanel, t => ((XmlElement)t.SelectSingleNode("attributes/attribute[@name='CustomerName']")).SetAttribute("refreshOnLostFocus", "true")));
 		}
 
 		[Fact]
@@ -204,6 +212,10 @@ namespace Tests
 				"\tPPEXE_AcSUV02.Call(&Pgmname ,'SelectedRows' ,&cSelectedRows )\r\nEndSub\r\n",
 				"//Clear Grid Rows\r\nSub 'ClearGridRows'\r\n\t&FormState = LoadFormState.Udp(&PgmName)\r\n\t&GridRows.Clear()\r\n",
 				"Sub 'Check Selected Rows'\r\n\tIf &GridRows.Count > 0\r\n\t\t&SelectedError = False\r\n");
+			Has(Render(TwoPane, t => { t.SetAttribute("forceGridLoad", "false"); t.SetAttribute("useMultiRowSDT", "false"); }),
+				"Sub 'InitializeGrid'\r\n\tIf Not &FormState.GridState.Data.IsEmpty()\r\n", "Sub 'ReloadGridRows'\r\n");
+			string subroutine = Block(Render(TwoPane, t => AddCode(t, "Subroutine", "Sub 'LoadRows'\n\tLoad\nEndSub")), "Sub 'ReloadGridRows'", "EndSub");
+			Assert.Contains("\t\t\t// Load command control.\r\n\t\t\tDo 'Internal GridRows Load'\r\n", subroutine);
 		}
 
 		[Fact]
@@ -229,6 +241,7 @@ namespace Tests
 				"// Generate Chart and open it in new window.\r\nEvent 'Chart'\r\n\tDo 'SaveGridRows'\r\n\tChartCustomer.Call(&CountryId, &CustomerName, &OrderSelected, &CurrentPage ,&ChartFileName)\r\n",
 				// chartWidth 400 opens 20 wider; chartHeight "<default>" takes the settings' 480.
 				"'PEXE_Window(\"' + Link(&ChartFileName) + '\",420,480);' + NewLine() +\r\n");
+			Assert.Contains("'PEXE_Window(\"' + Link(&ChartFileName) + '\",640,480);'", Render(WorkPanel, t => t.SetAttribute("hasChart", "true")));
 		}
 
 		[Fact]

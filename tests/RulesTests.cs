@@ -173,17 +173,17 @@ namespace Tests
 
 	public class TemplateObjectTests
 	{
-		// A ";" in a comment line ends no rule; a trailing comment on an event's opening or closing
-		// line leaves it a standard event.
+		// A ";" in a comment line ends no rule, nor does a comment after a rule begin the next; a
+		// trailing comment on an event's opening or closing line leaves it a standard event.
 		[Fact]
 		public void CommentsInTheTemplateObjectEndNoRuleAndNameNoEvent()
 		{
 			string text = Render(WebPanel, null, null, kb =>
 			{
-				kb.GetObject("WWTemplate").GetPart("Rules").Source = "// Deleted customers; they never show.\nCustomerStatus <> 'D';";
+				kb.GetObject("WWTemplate").GetPart("Rules").Source = "// Deleted customers; they never show.\nCustomerStatus <> 'D'; // not deleted\nCustomerBalance >= 0;";
 				kb.GetObject("WWTemplate").GetPart("Events").Source = "Event Start // opening\n\t&UserId = 1\n\t[GeneratedCode]\nEndEvent // done\n";
 			});
-			Has(text, "\t\tWhere CustomerStatus <> 'D'\r\n", "Event Start\r\n\t// Generated from the pattern instance 'WWCustomer'.\r\n\t&UserId = 1\r\n");
+			Has(text, "\t\tWhere CustomerStatus <> 'D'\r\n\t\tWhere CustomerBalance >= 0\r\n", "Event Start\r\n\t// Generated from the pattern instance 'WWCustomer'.\r\n\t&UserId = 1\r\n");
 			Assert.DoesNotContain("Where they never show", text);
 			Assert.DoesNotContain("[GeneratedCode]", text);
 		}
