@@ -74,6 +74,9 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			if ( trnAsBC ) {
 				item.Add("&GridRow.Mode = &RowMode");
 				item.Add("&GridRow.NewId = &RowNewId");
+				// A line inserted after the deleted one takes the id that 'Add Rows Inserted' gives it
+				// now that there is one line less to add.
+				item.AddRange(ActionCode.Block("If &IsInDelete and &RowNewIdDelete > 0 and &RowNewId > &RowNewIdDelete", new List<string> { "&GridRow.NewId = &RowNewId - 1" }, "EndIf"));
 				item.Add("&GridRow.NewLotId = &RowNewLotId");
 				item.Add("&GridRow.NewLotOrd = &RowNewLotOrd");
 				item.Add("&GridRow.ErrorMessage = &RowErrorMessage");

@@ -212,11 +212,17 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		List<CodeBlock> Blocks() {
 			List<CodeBlock> blocks = new List<CodeBlock>();
 			CodeBlock current = null;
+			bool inComment = false;
 			foreach ( string line in PartSource(Artech.Genexus.Common.PartType.Events).Replace("\r\n", "\n").Split('\n') ) {
 				// A trailing comment on the opening or closing line names nothing.
 				string trimmed = WithoutComment(line);
 				if ( current == null ) {
-					// Text between blocks (comments, blank lines) belongs to no block.
+					// Text between blocks (comments, blank lines) belongs to no block; a "/*" comment
+					// runs to its "*/".
+					if ( inComment || trimmed.StartsWith("/*") ) {
+						inComment = ! line.Contains("*/");
+						continue;
+					}
 					bool isEvent = StartsWithWord(trimmed, "Event");
 					if ( isEvent || StartsWithWord(trimmed, "Sub") ) {
 						current = new CodeBlock();
@@ -236,6 +242,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 		}
 
 		static string WithoutComment(string line) {
+			line = System.Text.RegularExpressions.Regex.Replace(line, @"/\*.*?\*/", "");
 			int comment = line.IndexOf("//");
 			return ( comment < 0 ? line : line.Substring(0, comment) ).Trim();
 		}

@@ -178,6 +178,8 @@ namespace Tests
 				// The settings place new lines Last: after the table's rows, numbered upwards.
 				"\t\t&RowNewLotOrd = &GridRowNumber\r\n\r\n\t\t// Load command control to Active Page.\r\n\t\tDo 'Internal Grid Load'\r\n\t\tLoad\r\n\r\n\tEndFor\r\n\tDo 'Add Rows Inserted'\r\n",
 				"\t\timgEdit.Visible        = Boolean.False\r\n\t\t&Delete.Visible        = Boolean.True\r\n",
+				// Deleting an inserted line renumbers the ones after it, as one line less is added.
+				"\t\t\t&GridRow.NewId = &RowNewId\r\n\t\t\tIf &IsInDelete and &RowNewIdDelete > 0 and &RowNewId > &RowNewIdDelete\r\n\t\t\t\t&GridRow.NewId = &RowNewId - 1\r\n\t\t\tEndIf\r\n",
 				"Sub 'Add Rows Inserted'\r\n\tIf &MainMode = TrnMode.Update\r\n\t\t&RowMode      = TrnMode.Insert\r\n\t\t&RowNewLotOrd = 1\r\n\t\tFor &RowNewId = 1 To &RowsInserted \r\n\t\t\t&CustomerIdReadOnly.SetEmpty()\r\n",
 				"\t\t\t&CustomerActiveGrid = False\r\n",
 				"\t\t\t&Checked = False\r\n\t\t\t&RowNewLotId = &RowsLotInserted\r\n\t\t\tDo 'Internal Grid Load'\r\n\t\t\tLoad\r\n\t\t\tIf &RowNewLotId = &RowsLotInserted\r\n",

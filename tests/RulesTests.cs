@@ -174,18 +174,20 @@ namespace Tests
 	public class TemplateObjectTests
 	{
 		// A ";" in a comment line ends no rule, nor does a comment after a rule begin the next; a
-		// trailing comment on an event's opening or closing line leaves it a standard event.
+		// trailing comment on an event's opening or closing line leaves it a standard event, and an
+		// event in a "/*" comment is no event.
 		[Fact]
 		public void CommentsInTheTemplateObjectEndNoRuleAndNameNoEvent()
 		{
 			string text = Render(WebPanel, null, null, kb =>
 			{
 				kb.GetObject("WWTemplate").GetPart("Rules").Source = "// Deleted customers; they never show.\nCustomerStatus <> 'D'; // not deleted\nCustomerBalance >= 0;";
-				kb.GetObject("WWTemplate").GetPart("Events").Source = "Event Start // opening\n\t&UserId = 1\n\t[GeneratedCode]\nEndEvent // done\n";
+				kb.GetObject("WWTemplate").GetPart("Events").Source = "/*\nEvent Start\n\t&OldUserId = 1\nEndEvent\n*/\nEvent Start // opening\n\t&UserId = 1\n\t[GeneratedCode]\nEndEvent /* done */\n";
 			});
 			Has(text, "\t\tWhere CustomerStatus <> 'D'\r\n\t\tWhere CustomerBalance >= 0\r\n", "Event Start\r\n\t// Generated from the pattern instance 'WWCustomer'.\r\n\t&UserId = 1\r\n");
 			Assert.DoesNotContain("Where they never show", text);
 			Assert.DoesNotContain("[GeneratedCode]", text);
+			Assert.DoesNotContain("&OldUserId", text);
 		}
 	}
 
