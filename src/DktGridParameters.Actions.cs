@@ -137,8 +137,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			return false;
 		}
 
+		// The rows carry their check box: for a multi-row action, or for the two-pane dialog, whose
+		// second grid lists the checked rows.
 		public bool HasMultiRowActionsWithSelectionRows {
-			get { return HasMultiRowAction(""); }
+			get { return UseTwoPaneDialog || HasMultiRowAction(""); }
 		}
 
 		// Some multi-row action clears the selection once it ran ('ClearGridRows').

@@ -665,6 +665,8 @@ namespace Artech.TemplateEngine {
 				// when the grid is not configurable at runtime.
 				foreach ( System.Xml.XmlNode variableNode in parameters.LayoutNode.SelectNodes("attributes/*") ) {
 					string ColumnName =  Helper.Global.NodeName(variableNode);
+					// A business-component grid shows its attribute columns as &<Name>Grid variables.
+					if ( parameters.TrnAsBC && variableNode.Name == "attribute" ) ColumnName = "&" + ColumnName + "Grid";
 					base.Write(writer, "\t\t");
 					base.Write(writer, ColumnName);
 					base.Write(writer, ".MenuDisabled = True\r\n\t\t");

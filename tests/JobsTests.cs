@@ -187,6 +187,7 @@ namespace Tests
 				"\t\t\t\tCase &RowMode = TrnMode.Delete\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'DeletedGridAttribute'\r\n",
 				"\t\t\t\tCase &RowMode = TrnMode.Update\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'GridAttribute'\r\n\t\t\t\t\t&CustomerNameGrid.Enabled = &lUpdate\r\n",
 				"\t\t\t\tCase &RowMode = TrnMode.Insert\r\n\t\t\t\t\t&CustomerIdGrid.Enabled = Boolean.False\r\n\t\t\t\t\t&CustomerIdGrid.Class   = 'GridAttribute'\r\n\t\t\t\t\t&CustomerNameGrid.Enabled = Boolean.True\r\n");
+			Assert.Contains("\tIf not IsGridConfigurable.Udp(&PgmName)\r\n\t\t&CustomerIdGrid.MenuDisabled = True\r\n", Render(BC, t => t.SetAttribute("checkGridConfigurable", "true")));
 			// A column refreshes on losing focus only in a business-component grid.
 			Assert.DoesNotContain("TrnAsBCRefresh", Render(WebPanel, t => ((XmlElement)t.SelectSingleNode("attributes/attribute[@name='CustomerName']")).SetAttribute("refreshOnLostFocus", "true")));
 		}

@@ -157,7 +157,8 @@ namespace Tests
 	public class TwoPaneTests
 	{
 		// Without the needGridState flag the dialog keeps its rows in the form state all the same;
-		// without multi-row actions 'AddAll' still marks the rows it adds.
+		// without multi-row actions the rows still carry their check box, and 'AddAll' marks the
+		// rows it adds.
 		[Fact]
 		public void TheDialogDefinesTheStateItSaves_AndAddAllMarksItsRowsSelected()
 		{
@@ -167,6 +168,7 @@ namespace Tests
 				foreach (XmlElement action in t.SelectNodes("actions/*")) action.RemoveAttribute("selectionRows");
 			});
 			Assert.Equal(1, Count(text, "Sub 'SaveGridStateData'\r\n"));
+			Assert.Contains("\t\tIf &Selected = Boolean.True\r\n\t\t\t&GridRow = new()\r\n\t\t\t&GridRow.Selected = &Selected\r\n", Block(text, "Sub 'LoadGridRows'", "EndSub"));
 			Assert.Contains("\t\t&GridRow = new()\r\n\t\t&GridRow.Selected = True\r\n", Block(text, "Event 'AddAll'", "EndEvent"));
 		}
 	}
