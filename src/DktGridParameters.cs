@@ -164,10 +164,10 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			get { return Flag("hasGridSelection"); }
 		}
 
-		// The tab keeps its rows in the form state: asked for, or needed by a forced grid load or
-		// the two-pane dialog.
+		// The tab keeps its rows in the form state: asked for, or needed by a forced grid load
+		// (which the two-pane dialog implies).
 		public bool NeedGridState {
-			get { return Flag("needGridState") || ForceGridLoad || UseTwoPaneDialog; }
+			get { return Flag("needGridState") || ForceGridLoad; }
 		}
 
 		public bool BasedOnCollection {

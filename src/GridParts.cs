@@ -535,7 +535,7 @@ namespace PuntoExe.Patterns.PXWorkWith.Helpers {
 			lines.Add("EndSub");
 
 			// The two-pane dialog's 'AddAll' stores its rows through this one too.
-			if ( hasRows || parameters.UseTwoPaneDialog ) {
+			if ( hasRows ) {
 				lines.Add("");
 				lines.Add("Sub 'SaveGridStateData'");
 				lines.Add("\t&FormState.GridState.Data = &GridRows.ToJson()");
